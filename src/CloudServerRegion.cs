@@ -1,0 +1,3 @@
+// Cloud Server Enumerables
+
+public enum CloudServerRegion { EU, US, Asia, Japan };

@@ -1,0 +1,3 @@
+// Room Join Types
+
+enum JoinType { CreateGame, JoinGame, JoinRandomGame, JoinOrCreateOnDemand };

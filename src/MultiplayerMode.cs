@@ -1,0 +1,9 @@
+/// <summary>
+/// Offline, online or LAN play, with OFFLINE as the zero default.
+/// </summary>
+public enum MultiplayerMode
+{
+    OFFLINE,
+    ONLINE,
+    LAN
+}

@@ -1,0 +1,3 @@
+// PUN Log Levels
+
+public enum PhotonLogLevel { ErrorsOnly, Informational, Full };

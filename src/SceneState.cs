@@ -1,0 +1,20 @@
+/// <summary>
+/// Screen states, from HOMEMENU at zero through JSSHOP at thirteen.
+/// </summary>
+public enum SceneState
+{
+    HOMEMENU, 
+    PLAYMENU, 
+	SETTING,
+    CURRENCYSHOP,
+    EXHIBITIONSINGLE,
+    EXHIBITIONDOUBLE,
+    SELECTTOURNAMENT,
+    TOURNAMENTCOMPETITORS,
+    MULTIPLAYERLOCAL,
+    MULTIPLAYERONLINE,
+    CUSTOME,
+    TRAINING,
+	OVERALLSTAT,
+	JSSHOP
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Exit slide directions, same order and values as SlideInDirection.
+/// </summary>
+public enum SlideOutDirection 
+{
+    NONE,
+    LEFT,
+    RIGHT,
+    TOP,
+    BOTTOM
+}
