@@ -1,8 +1,9 @@
  /// <summary>
- /// Two version options: GLOBAL, the zero default, and ASTRO.
+ /// Three version options: GLOBAL, the zero default, ASTRO and TALVIRIO.
  /// </summary>
  public enum JumpSmashVersion
 {
     GLOBAL,
-    ASTRO
+    ASTRO,
+    TALVIRIO
 }
