@@ -1,6 +1,7 @@
 /*
  * Plays the game's sounds: one AudioSource per ChannelType on a lasting "~AudioManager" object,
- * with clips loaded by name from Resources (Audio/<name>).
+ * with clips loaded by name from Resources (Audio/<name>), at the volume the settings give the
+ * channel (music, audience or effects, from Off to Highest).
  */
 using UnityEngine;
 using System.Collections;
@@ -41,9 +42,8 @@ public class AudioManager : MonoBehaviour
     {
         AudioSource source = GetChannel(_channel);
 
-        StopCoroutine("FadeOutChannel");
         source.clip = Resources.Load<AudioClip>(audioPath + _clipName);
-        source.volume = 1f;
+        source.volume = GetVolume(_channel);
         source.Play();
     }
 
@@ -73,15 +73,52 @@ public class AudioManager : MonoBehaviour
     IEnumerator FadeOutChannel(AudioSource _source, float _duration)
     {
         float startVolume = _source.volume;
+        AudioClip fadingClip = _source.clip;
 
         for (float t = 0; t < _duration; t += Time.deltaTime)
         {
+            // A clip played on the channel meanwhile ends the fade.
+            if (_source.clip != fadingClip)
+            {
+                yield break;
+            }
             _source.volume = startVolume * (1f - t / _duration);
             yield return null;
         }
 
         _source.Stop();
         _source.volume = startVolume;
+    }
+
+    /// <summary>
+    /// Sets every channel to the volume the settings now give it.
+    /// </summary>
+    public void UpdateVolume()
+    {
+        foreach (KeyValuePair<ChannelType, AudioSource> channel in channels)
+        {
+            channel.Value.volume = GetVolume(channel.Key);
+        }
+    }
+
+    private float GetVolume(ChannelType _channel)
+    {
+        SETTING_TYPE settingType = SETTING_TYPE.VOL_SFX;
+
+        switch (_channel)
+        {
+            case ChannelType.BACKGROUND:
+            case ChannelType.MUSICPLAYER:
+                settingType = SETTING_TYPE.VOL_BGM;
+                break;
+            case ChannelType.ENVIRONMENT_1:
+            case ChannelType.ENVIRONMENT_2:
+            case ChannelType.ENVIRONMENT_BG:
+                settingType = SETTING_TYPE.VOL_AUD;
+                break;
+        }
+
+        return SettingManager.Instance.GetSettingValue(settingType) / (float)SETTING_VOLUME.Highest;
     }
 
     public bool GetBGMIsPlaying()

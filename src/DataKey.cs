@@ -14,4 +14,5 @@ public static class DataKey
     public const string KEY_DAILY_ACHIEVEMENT = "KEY_DAILY_ACHIEVEMENT";
     public const string KEY_DAILY_ACHIEVEMENT_DETAIL = "KEY_DAILY_ACHIEVEMENT_DETAIL";
     public const string KEY_IAP_DATA = "KEY_IAP_DATA";
+    public const string KEY_SETTING_DATA = "KEY_SETTING_DATA";
 }

@@ -21,13 +21,21 @@ namespace GameTests
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Engine.PersistentDataPath = SaveFolder;
+            Start();
+        }
+
+        /// <summary>A new start of the game: a reset world, and the save store read again, as in
+        /// a new process.</summary>
+        private static void Start()
+        {
             Engine.Reset();
+            SaveManager.LoadKey();
         }
 
         protected void Relaunch()
         {
             Application.Quit();
-            Engine.Reset();
+            Start();
         }
 
         /// <summary>Loads a scene by name through the game's SceneManager, as a direct load.</summary>
