@@ -15,4 +15,10 @@ public static class DataKey
     public const string KEY_DAILY_ACHIEVEMENT_DETAIL = "KEY_DAILY_ACHIEVEMENT_DETAIL";
     public const string KEY_IAP_DATA = "KEY_IAP_DATA";
     public const string KEY_SETTING_DATA = "KEY_SETTING_DATA";
+    public const string KEY_TOURNAMENT_DATA = "KEY_TOURNAMENT_DATA";
+    public const string KEY_TOURNAMENT_COUNT = "KEY_TOURNAMENT_COUNT";
+    public const string KEY_WORLD_CUP_FINISHED = "KEY_WORLD_CUP_FINISHED";
+    public const string KEY_TOURNAMENT_EVENT = "KEY_TOURNAMENT_EVENT";
+    public const string KEY_TOURNAMENT_FULL_LIST = "KEY_TOURNAMENT_FULL_LIST";
+    public const string KEY_TOURNAMENT_CURRENT_LIST = "KEY_TOURNAMENT_CURRENT_LIST";
 }
