@@ -26,6 +26,13 @@ public class DataManager : MonoBehaviour
     }
     #endregion
 
+    /// <summary>LeanTween event ids of the UI transitions; LockerRoomManager dispatches id 4 itself.</summary>
+    public enum LeanTweenEvent
+    {
+        UI_ACTIVE,
+        UI_DEACTIVE
+    }
+
     public readonly string GameVersion = "1.1.2";
     public readonly string PhotonAppId = "YOUR_PHOTON_APP_ID";
     public readonly string MultiplayerVersion = string.Empty;

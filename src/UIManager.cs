@@ -32,6 +32,7 @@ public class UIManager : MonoBehaviour {
 	void TransitionActive(LTEvent e)
 	{
 		UISystem sys = (UISystem)e.data;
+		if(!IsOwnSystem(sys)) return;
 
 		switch(sys.transitionType)
 		{
@@ -58,6 +59,7 @@ public class UIManager : MonoBehaviour {
 	void TransitionDeactive(LTEvent e)
 	{
 		UISystem sys = (UISystem)e.data;
+		if(!IsOwnSystem(sys)) return;
 
 		switch(sys.transitionType)
 		{
@@ -76,6 +78,13 @@ public class UIManager : MonoBehaviour {
 		}
 		
 		
+	}
+
+	// The LeanTween listeners are global, so every UIManager hears every panel: tween (and count)
+	// only the panels of this manager's own UIController.
+	bool IsOwnSystem(UISystem _sys)
+	{
+		return uiController.allUI.Exists(item => item.uiSystem == _sys || (item.uiSystems != null && item.uiSystems.Contains(_sys)));
 	}
 
 	void SlideIn(UISystem _go)
