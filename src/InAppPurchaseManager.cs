@@ -477,7 +477,7 @@ public class InAppPurchaseManager : MonoBehaviour
             maxCondition = 100;
         }
 
-        if (CurrencySystemController.Instance.CurrencySystemManager().GetCurrentEnergy() == maxCondition)
+        if (CurrencySystemController.Instance.CurrencySystemManager().GetCurrentEnergy() >= maxCondition)
         {
             AlertMessageController.Instance.InstantiateMessageBox(AlertMessageController.MESSAGE_TYPE.ALERT, LanguageManager.Instance.GetText("energy_full_description"), LanguageManager.Instance.GetText("ok"), string.Empty, delegate()
             {

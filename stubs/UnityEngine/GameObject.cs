@@ -179,13 +179,19 @@ namespace UnityEngine
         {
             if (name.Contains("/"))
             {
+                // A path matches from any object up; a leading '/' ties its first name to a root.
                 string[] parts = name.TrimStart('/').Split('/');
-                foreach (GameObject root in World.Objects())
+                foreach (GameObject go in World.Objects())
                 {
-                    if (root.transform.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
-                    Transform t = root.transform;
-                    for (int i = 1; i < parts.Length && t != null; i++) t = t.Find(parts[i]);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
+                    Transform t = go.transform;
+                    int i = parts.Length - 2;
+                    while (i >= 0 && t.parent != null && t.parent.name == parts[i])
+                    {
+                        t = t.parent;
+                        i--;
+                    }
+                    if (i < 0 && (!name.StartsWith("/") || t.parent == null)) return go;
                 }
                 return null;
             }

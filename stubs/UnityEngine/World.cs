@@ -464,6 +464,11 @@ namespace UnityEngine
                         }
                         f.SetValue(target, copy);
                     }
+                    else if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType) && f.GetValue(target) != null)
+                    {
+                        // Listeners added in code are not serialized, so a copy's events start empty.
+                        f.SetValue(target, Activator.CreateInstance(f.GetValue(target).GetType()));
+                    }
                     else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
                     {
                         IList list = f.GetValue(target) as IList;

@@ -128,6 +128,18 @@ public class GoogleIABManager : MonoBehaviour
     {
         if (instance == null)
         {
+            if (!ReferenceEquals(instance, null))
+            {
+                // A destroyed manager means a new world: the handlers left belong to objects gone with the old one.
+                billingSupportedEvent = null;
+                billingNotSupportedEvent = null;
+                queryInventorySucceededEvent = null;
+                queryInventoryFailedEvent = null;
+                purchaseSucceededEvent = null;
+                purchaseFailedEvent = null;
+                consumePurchaseSucceededEvent = null;
+                consumePurchaseFailedEvent = null;
+            }
             GameObject go = new GameObject("GoogleIABManager");
             DontDestroyOnLoad(go);
             instance = go.AddComponent<GoogleIABManager>();
