@@ -403,7 +403,16 @@ public class TipBoxManager : MonoBehaviour
 	{
 		// Resources.Load takes a path relative to a Resources folder, without a file extension.
 		string tipBox = "Prefabs/Tip/TipBox";
-		GameObject tipBoxObject = (GameObject) Instantiate(Resources.Load(tipBox, typeof(GameObject)));
+		Object prefab = Resources.Load(tipBox, typeof(GameObject));
+
+		// Without the prefab there is no box to open; the caller's flag and save still go ahead.
+		if(prefab == null)
+		{
+			Debug.Log("TipBoxManager : no prefab " + tipBox + " for \"" + _tipHeader + "\"");
+			return;
+		}
+
+		GameObject tipBoxObject = (GameObject) Instantiate(prefab);
 
 		if(tipBoxObject != null)
 		{

@@ -24,7 +24,16 @@ namespace Achievement.DailyAchievements
             return false;
         }
 
+        // The list loads on first use, so the match end can update progress in a process that has
+        // not shown the menu's popup yet.
+        private bool IsListLoaded() {
+            return dailyAchievementList != null || InitDailyAchievement();
+        }
+
         public Dictionary<string, string> GetDailyAchievement() {
+            if (!IsListLoaded()) {
+                return PlayerDataManager.Instance.dailyAchievementDict;
+            }
             bool NewDay = CheckIsNewDay();
             if (PlayerDataManager.Instance.dailyAchievementDict.Count > 0) {
                 if (NewDay) {
@@ -124,6 +133,9 @@ namespace Achievement.DailyAchievements
         }
 
         public DailyAchievement GetAchievementData(string _id) {
+            if (!IsListLoaded()) {
+                return null;
+            }
             for (int i = 0; i < dailyAchievementList.Count; i++) {
                 if (_id.Equals(dailyAchievementList[i].id, System.StringComparison.OrdinalIgnoreCase)) {
                     return dailyAchievementList[i];
