@@ -186,6 +186,8 @@ public class InformationBoxManager : MonoBehaviour {
         else if (_value == 3)
             newInfoState = endGameState;
 
+        // A tap left over from the rally (every mouse-up sets it) would skip the first content.
+        isTapped = false;
         previousState = 0;
         currentState = 0;
         maxStateCount = newInfoState.Length;
