@@ -84,7 +84,7 @@ public class DailyAchievementController : MonoBehaviour
     /// <summary>
     /// True when all three of the day are done and the day's bonus is not yet claimed.
     /// </summary>
-    public bool CanClaimReward()
+    private bool CanClaimReward()
     {
         if (Manager.CheckIsClaimReward())
         {
@@ -105,7 +105,7 @@ public class DailyAchievementController : MonoBehaviour
     /// <summary>
     /// The popup's button: claims the bonus when it can, otherwise closes the popup.
     /// </summary>
-    public void OnClickButton()
+    private void OnClickButton()
     {
         if (uiAudio != null)
         {
