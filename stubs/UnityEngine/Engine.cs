@@ -131,6 +131,12 @@ namespace UnityEngine
             Input.mouseDown[button] = true;
         }
 
+        /// <summary>Puts a finger on the screen for the next frame, at the given phase.</summary>
+        public static void SetTouch(int fingerId, Vector2 position, TouchPhase phase)
+        {
+            Input.touches.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
+        }
+
         public static void MouseUp(int button, Vector3 position)
         {
             Input.mouse = position;

@@ -1,6 +1,7 @@
 /*
- * Stand-in for the Unity engine: Input (keys, mouse) and Screen. The host or a test sets the input
- * through Engine; a press counts as "down" for the frame that follows it.
+ * Stand-in for the Unity engine: Input (keys, mouse, touches) and Screen. The host or a test sets
+ * the input through Engine; a press counts as "down" for the frame that follows it, and a touch
+ * lasts for the frame that follows it.
  */
 using System.Collections.Generic;
 
@@ -17,8 +18,25 @@ namespace UnityEngine
         LeftArrow = 276
     }
 
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public TouchPhase phase;
+    }
+
     public class Input
     {
+        internal static readonly List<Touch> touches = new List<Touch>();
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
@@ -34,11 +52,14 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
         public static Vector3 mousePosition { get { return mouse; } }
+        public static int touchCount { get { return touches.Count; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
 
         internal static void EndFrame()
         {
             down.Clear();
             up.Clear();
+            touches.Clear();
             for (int i = 0; i < 3; i++)
             {
                 mouseDown[i] = false;
