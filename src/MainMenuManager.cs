@@ -229,9 +229,9 @@ public class MainMenuManager : MonoBehaviour
         // the next line and would lose the scroll result.
         mainMenuGrid = snappingTool.GetSelectedGrid();
 
-        snappingTool.AssignValue(maxPages, mainMenuView.mainMenubar.GetComponent<RectTransform>().rect.width, (int)menuBarSnappingOffset);
+        snappingTool.AssignValue(maxPages, mainMenuView.mainMenubar.GetComponent<RectTransform>().rect.width / maxPages, (int)menuBarSnappingOffset);
         snappingTool.StartSnapping(glowingGrid, mainMenuGrid, mainMenuView.glowingObject, 1, "x");        
-        glowingGrid = snappingTool.GetSelectedGrid();
+        glowingGrid = mainMenuGrid;
 
         // The bar's grid index casts directly to MainMenuSub, so 0, 1 and 2 highlight HOME, PLAY
         // and SETTING.

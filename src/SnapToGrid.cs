@@ -55,7 +55,7 @@ public class SnapToGrid {
 			grid2 = i * gridSize;
 			grid1 = grid2 + gridSize;
 
-			if(newPos > grid2 && newPos < grid1) break;
+			if(newPos >= grid2 && newPos < grid1) break;
 
 		}
 
