@@ -4,7 +4,7 @@
  * net shots and drops, a flat one for drives, a falling line for smashes. The curve runs from
  * ratio 0 to 1 at the shot's horizontal speed times MoveSpeed, so the queries below (the apex, the
  * ratio at a height on the way down, the time between two ratios) tell where and when it can be
- * met. OnTouchGround is raised on landing, and OnHitNet where it meets the net while net collision
+ * met. MoveSpeed is 1, 1.25 or 1.5 by the ball-speed setting (normal, professional, expert). OnTouchGround is raised on landing, and OnHitNet where it meets the net while net collision
  * is on; from there it drops back on the striker's side.
  */
 using UnityEngine;
@@ -50,6 +50,7 @@ public class Ball : MonoBehaviour
     void Awake()
     {
         curve = new Vector3[3];
+        defaultMoveSpeed = 1f + 0.25f * SettingManager.Instance.GetSettingValue(SETTING_TYPE.BALL_SPEED);
         MoveSpeed = defaultMoveSpeed;
         EnableNetCollision = true;
     }

@@ -247,6 +247,7 @@ public class CharAnimator : MonoBehaviour
     {
         isSlowMo = true;
         Time.timeScale = slowMoScale;
+        CameraManager.instance.OnBurst(1);
     }
 
     public void StopSlowMo()
@@ -255,6 +256,7 @@ public class CharAnimator : MonoBehaviour
 
         isSlowMo = false;
         Time.timeScale = 1f;
+        CameraManager.instance.OffBurst(1);
     }
 
     public void StartAnimation()
