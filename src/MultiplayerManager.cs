@@ -4,7 +4,7 @@
  * listed, joined by name or at random and left, and SendEvent hands an event with its text to the
  * other player of the room. What the server answers is read each frame and reported on the main
  * thread: OnMessage with a MultiplayerMessage, OnRoomList with the rooms waiting for a player and
- * OnEvent with the other player's events. A request left unanswered reports the time-out levels
+ * OnEvent with the other player's events (kept while a scene loads and nothing listens). A request left unanswered reports the time-out levels
  * 1 to 3 after 10, 20 and 30 seconds; the third drops the connection.
  */
 using UnityEngine;
@@ -43,6 +43,9 @@ public class MultiplayerManager : MonoBehaviour
     private StringBuilder received = new StringBuilder();
     private byte[] buffer = new byte[4096];
     private char[] chars = new char[4096];
+
+    // Events that come while no scene listens (one loading) wait for the next listener.
+    private List<string[]> pendingEvents = new List<string[]>();
 
     private float requestTime = -1;
     private int timeOutLevel;
@@ -84,6 +87,7 @@ public class MultiplayerManager : MonoBehaviour
         requestTime = -1;
         received.Length = 0;
         decoder.Reset();
+        pendingEvents.Clear();
         isConnected = false;
         isInRoom = false;
     }
@@ -111,6 +115,7 @@ public class MultiplayerManager : MonoBehaviour
     public void LeaveRoom()
     {
         isInRoom = false;
+        pendingEvents.Clear();
         Send("LEAVE");
     }
 
@@ -135,6 +140,13 @@ public class MultiplayerManager : MonoBehaviour
         }
 
         Receive();
+
+        while (OnEvent != null && pendingEvents.Count > 0)
+        {
+            string[] line = pendingEvents[0];
+            pendingEvents.RemoveAt(0);
+            Handle(line);
+        }
 
         if (requestTime >= 0)
         {
@@ -258,7 +270,11 @@ public class MultiplayerManager : MonoBehaviour
                 Report(MultiplayerMessage.OnMultiplayerCloseRoom);
                 break;
             case "EVENT":
-                if (OnEvent != null)
+                if (OnEvent == null)
+                {
+                    pendingEvents.Add(_line);
+                }
+                else
                 {
                     OnEvent((MultiplayerEventType)int.Parse(_line[1]), _line[2]);
                 }

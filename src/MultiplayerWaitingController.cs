@@ -18,6 +18,7 @@ public class MultiplayerWaitingController : MonoBehaviour
     private int stadiumIndex;
     private bool isHost;
     private bool isGuestReady;
+    private string otherPlayerData;
 
     void Start()
     {
@@ -112,8 +113,17 @@ public class MultiplayerWaitingController : MonoBehaviour
         SceneManager.GetInstance().LoadLevel_Fast((int)Scene.MULTIPLAYER);
     }
 
+    /// <summary>
+    /// In the match each side plays as player 1, so the guest takes its own character there. The
+    /// match's events wait for the match scene.
+    /// </summary>
     private void LoadGame()
     {
+        multiplayer.OnEvent -= OnMultiplayerEvent;
+        if (!isHost)
+        {
+            DataManager.Instance.SetBothPlayerData(DataManager.Instance.GetPlayerStringData(), otherPlayerData);
+        }
         SceneManager.GetInstance().LoadLevel("InGameMultiplayerScene");
     }
 
@@ -140,6 +150,7 @@ public class MultiplayerWaitingController : MonoBehaviour
         switch (_type)
         {
             case MultiplayerEventType.PLAYERMODEL:
+                otherPlayerData = _data;
                 if (isHost)
                 {
                     DataManager.Instance.SetPlayerData(PlayerType.PLAYER2, _data);

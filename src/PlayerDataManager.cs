@@ -365,6 +365,7 @@ public partial class PlayerDataManager : MonoBehaviour
         gameplayData.totalGamePlayed = gameplayData.totalWin + gameplayData.totalLose;
         gameplayData.winRate = (int)((float)gameplayData.totalWin / (float)gameplayData.totalGamePlayed * 100.0f);
 
+        SavePlayerData();
         SaveGameplayData();
     }
 

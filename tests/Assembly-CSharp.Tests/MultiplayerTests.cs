@@ -19,13 +19,17 @@ namespace GameTests
         private readonly List<Peer> peers = new List<Peer>();
         private LobbyController lobby;
         private MultiplayerWaitingView view;
+        private Button infoButton;
 
         private class Peer
         {
             private readonly TcpClient client;
             private readonly StringBuilder input = new StringBuilder();
+            private readonly Action tick;
 
-            public Peer(int _port) { client = new TcpClient("127.0.0.1", _port); }
+            public Peer(int _port, Action _tick) { client = new TcpClient("127.0.0.1", _port); tick = _tick; }
+
+            public bool Pending() { return client.Available > 0 || input.ToString().Contains('\n'); }
 
             public void Send(params string[] _fields)
             {
@@ -36,7 +40,7 @@ namespace GameTests
             public void SendEvent(MultiplayerEventType _type, string _data) { Send("SEND", ((int)_type).ToString(), _data); }
 
             // The fields of the next line that starts with the command; the game runs its frames
-            // meanwhile, and a wait past 5 s fails the test.
+            // meanwhile, and a wait past 20 s fails the test.
             public string[] Expect(string _command)
             {
                 Stopwatch clock = Stopwatch.StartNew();
@@ -56,21 +60,23 @@ namespace GameTests
                     }
                     else
                     {
-                        Assert.True(clock.ElapsedMilliseconds < 5000, "no " + _command + " came");
-                        Engine.Step();
-                        Thread.Sleep(1);
+                        Assert.True(clock.ElapsedMilliseconds < 20000, "no " + _command + " came");
+                        tick();
                     }
                 }
             }
 
-            public string ExpectEvent(MultiplayerEventType _type)
+            // The next event of one of these types: EVENT, its type, its data.
+            public string[] ExpectAny(params MultiplayerEventType[] _types)
             {
                 while (true)
                 {
                     string[] line = Expect("EVENT");
-                    if (line[1] == ((int)_type).ToString()) return line[2];
+                    if (Array.Exists(_types, t => line[1] == ((int)t).ToString())) return line;
                 }
             }
+
+            public string ExpectEvent(MultiplayerEventType _type) { return ExpectAny(_type)[2]; }
 
             public void Close() { client.Close(); }
         }
@@ -91,22 +97,29 @@ namespace GameTests
 
         private Peer NewPeer(string _lobby)
         {
-            Peer peer = new Peer(server.Port);
+            Peer peer = new Peer(server.Port, Tick);
             peers.Add(peer);
             peer.Send("LOBBY", _lobby);
             peer.Expect("CONNECTED");
             return peer;
         }
 
-        // Frames until the condition holds, bounded by 5 s of the wall clock (the network runs in real time).
-        private static void Until(Func<bool> _condition)
+        // A frame, going on from the match's board when it waits for a tap.
+        private void Tick()
+        {
+            if (infoButton != null && infoButton.gameObject.activeSelf) infoButton.onClick.Invoke();
+            Engine.Step();
+            Thread.Sleep(1);
+        }
+
+        // Frames until the condition holds, bounded by 20 s of the wall clock (the network runs in real time).
+        private void Until(Func<bool> _condition)
         {
             Stopwatch clock = Stopwatch.StartNew();
             while (!_condition())
             {
-                Assert.True(clock.ElapsedMilliseconds < 5000, "timed out");
-                Engine.Step();
-                Thread.Sleep(1);
+                Assert.True(clock.ElapsedMilliseconds < 20000, "timed out");
+                Tick();
             }
         }
 
@@ -320,6 +333,143 @@ namespace GameTests
             silent.Stop();   // nothing listens there now
             lobby.OnServerSelected((int)PhotonServer.US);
             Until(() => lobby.message.text == "Could not connect. Please try again.");
+        }
+    
+        // The match scene's objects, as the singles match has them, with the multiplayer controller.
+        private void BuildMatch()
+        {
+            SceneManager.GetInstance().SetIsLoading(false);
+            GameObject ui = new GameObject("UIController");
+            ui.AddComponent<UIController>();
+            foreach (string image in new[] { "Supershot/Value", "Energy/Value", "Energy/RefValue1", "Energy/RefValue2", "Energy/RefValue3",
+                "InGameUi/ScoreDisplay/TournamentLogo", "InGameUi/ScoreDisplay/Player1Flag", "InGameUi/ScoreDisplay/Player2Flag" })
+                Add<Image>(ui, image);
+            foreach (string text in new[] { "Supershot/ImgSs/TxtSupershotCount", "Energy/ImgE/TxtEnergyCount", "InGameUi/ScoreDisplay/Player1Name",
+                "InGameUi/ScoreDisplay/Player1Score1", "InGameUi/ScoreDisplay/Player2Name", "InGameUi/ScoreDisplay/Player2Score1",
+                "InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/TxtBack", "InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/BtnNext" })
+                Add<Text>(ui, text);
+            Add<Animation>(ui, "Supershot"); Add<Animation>(ui, "Energy"); Add<PointerClickHandler>(ui, "Energy");
+            Add<Button>(ui, "InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/BtnBack"); Add<Button>(ui, "InGameUi/PauseButton");
+            new GameObject("InGameView", typeof(Canvas), typeof(InGameView));
+
+            CameraManager cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
+            cameras.gameCamera = new GameObject("GameCamera", typeof(Camera), typeof(Vignetting), typeof(CameraShake));
+            GameObject[] shots = new GameObject[11];
+            for (int i = 0; i < shots.Length; i++) (shots[i] = new GameObject("Cam" + i, typeof(Camera))).SetActive(false);
+            cameras.supershotCamera = shots[0]; cameras.closeUpCam1 = shots[1]; cameras.closeUpCam2 = shots[2]; cameras.closeUpCam3 = shots[3];
+            cameras.closeUpCam4 = shots[4]; cameras.closeUpCam5 = shots[5]; cameras.closeUpCam6 = shots[6]; cameras.closeUpCam7 = shots[7];
+            cameras.closeUpCamSplit1 = shots[8]; cameras.closeUpCamSplit2 = shots[9]; cameras.transitionLogo = shots[10];
+            new GameObject("FpsDisplay", typeof(FpsDisplay));
+            new GameObject("InGameAudio", typeof(InGameAudio));
+            new GameObject("FX", typeof(FXManager), typeof(AnimationAdjustment));
+            new GameObject("badminton_net", typeof(Animator));
+            GameObject net = new GameObject("Net");
+            net.transform.position = new Vector3(0, 0.775f, 0);
+            net.AddComponent<BoxCollider>().size = new Vector3(6.2f, 1.55f, 0.05f);
+            net.AddComponent<Net>();
+            new GameObject("Ball", typeof(SphereCollider), typeof(Ball));
+            new GameObject("AreaChecker", typeof(AreaCheckerHandler));
+            new GameObject("InputController", typeof(InputController));
+            new GameObject("SuperShot", typeof(SuperShot));
+            GameObject board = new GameObject("InformationBox");
+            board.SetActive(false);
+            infoButton = board.AddComponent<InformationBoxView>().infoButton = Add<Button>(board, "InfoButton");
+            board.AddComponent<InformationBoxManager>();
+            board.SetActive(true);
+
+            Engine.SetResource("Prefabs/Stadiums/Stadium_03", new GameObject("Stadium"));
+            foreach (string model in new[] { "Player_Slim", "Player_Medium", "Player_Large" })
+                Engine.SetResource("Prefabs/Character/Player/New/" + model,
+                    new GameObject("Model", typeof(Animator), typeof(CharDataHolder), typeof(CharAnimator), typeof(PlayerAI), typeof(OpponentAI)));
+            GameObject nameFrame = new GameObject("NameFrame");
+            Add<Text>(nameFrame, "Name");
+            Engine.SetResource("Prefabs/NameFrame", nameFrame);
+
+            GameObject go = new GameObject("GameplayController");
+            go.SetActive(false);
+            GameplayController controller = go.AddComponent<MultiplayerGameplayController>();
+            controller.nameFrame = nameFrame;
+            controller.playerIndicator = new GameObject("Circle");
+            controller.serveIndicator = new GameObject("ServeIndicator");
+            controller.marker = new GameObject("Marker");
+            go.SetActive(true);
+        }
+
+        private static void Flick()
+        {
+            foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+            {
+                Engine.SetTouch(0, phase == TouchPhase.Began ? new Vector2(640, 360) : new Vector2(640, 660), phase);
+                Engine.Step();
+            }
+        }
+
+        [Fact]
+        public void TheGuestPlaysFromItsSideAndTheMatchScoresWhatThePeersShotsImply()
+        {
+            Engine.SceneLoaded += name =>
+            {
+                if (name == "LoadingScene")
+                {
+                    new GameObject("Loading").AddComponent<Image>();
+                    LoadingController loading = new GameObject("LoadingController").AddComponent<LoadingController>();
+                    loading.loadingImage = new List<Sprite> { Resources.Load<Sprite>("Textures/LoadingPicture") };
+                    loading.loadingBar = new GameObject("LoadingBar", typeof(RectTransform)).GetComponent<RectTransform>();
+                }
+                if (name == "InGameMultiplayerScene") BuildMatch();
+            };
+            EnterLobby(GameMode.LAN);
+            string mine = DataManager.Instance.GetPlayerStringData();
+            Peer host = NewPeer("LAN");
+            host.Send("CREATE", "Court");
+            host.Expect("CREATED");
+            Press(LobbyButtonType.RandomJoin);
+            Assert.Equal(mine, host.ExpectEvent(MultiplayerEventType.PLAYERMODEL));
+            host.SendEvent(MultiplayerEventType.PLAYERMODEL, PeerCharacter);
+            host.SendEvent(MultiplayerEventType.STADIUM, "3");
+            host.SendEvent(MultiplayerEventType.GAMEDATA, "11|0");
+            Until(() => view.nextButton.gameObject.activeSelf);
+            Assert.Equal("Peer Player", view.p1Name.text);
+            view.nextButton.onClick.Invoke();
+            host.ExpectEvent(MultiplayerEventType.PLAYERSTATE);
+            DataManager.Instance.GetGameData().MaxWinningCount = 1;   // one game, for a short match
+            host.SendEvent(MultiplayerEventType.LOADGAME, string.Empty);
+            Until(() => Application.loadedLevelName == "InGameMultiplayerScene");
+            host.SendEvent(MultiplayerEventType.STARTER, "1");   // the host serves first
+
+            // Who wins each point: the peer's shots land in the guest's court (P) or out of it (G).
+            string points = "PPGGGGGGGGGGG";
+            int peerScore = 0;
+            bool isPeerServing = true;
+            foreach (char point in points)
+            {
+                string[] ready = host.ExpectAny(MultiplayerEventType.TAPSTART, MultiplayerEventType.ROUNDOVER);
+                host.Send("SEND", ready[1], ready[2]);
+                Transform me = GameObject.Find("Player").transform;
+                Assert.True(me.position.z > 0 && me.transform.rotation == Quaternion.Euler(0, 180, 0), "the guest plays from the positive side");
+                float x = peerScore % 2 == 0 ? -1f : 1f;   // the diagonal service court of the peer's serve
+                if (!isPeerServing)
+                {
+                    Until(() => { Flick(); return host.Pending(); });
+                    host.ExpectEvent(MultiplayerEventType.HITBALL);
+                    x = 0f;
+                }
+                host.SendEvent(MultiplayerEventType.HITBALL, string.Join("|", "5", "1", "True", "1", "1", "-3",
+                    point == 'P' ? x.ToString() : "0", point == 'P' ? "3.5" : "7.5", "1", "-3"));
+                Assert.Equal("False", host.ExpectEvent(MultiplayerEventType.TOUCHGROUND));
+                isPeerServing = point == 'P';
+                if (point == 'P') peerScore++;
+            }
+
+            Until(() => SceneManager.GetInstance().GetNextLevel() == "ResultScene");
+            GameData data = DataManager.Instance.GetGameData();
+            Assert.Equal(new[] { 11, 2 }, new[] { data.player.Score[0], data.opponent.Score[0] });
+            Assert.Equal(PlayerType.PLAYER2, DataManager.Instance.WinnerType);
+            Assert.Equal(PlayerType.PLAYER2, DataManager.Instance.JoinAsType);
+            Assert.Equal(mine.Split('|')[2], DataManager.Instance.GetCharacterData(PlayerType.PLAYER2).FullName);
+            Relaunch();
+            Assert.Equal(1, PlayerDataManager.Instance.characterData.multiplayerWin);
+            Assert.Equal(1, PlayerDataManager.Instance.gameplayData.totalWin);
         }
     }
 }
