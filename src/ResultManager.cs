@@ -154,7 +154,7 @@ public class ResultManager : MonoBehaviour {
 
 	private void InitTrophy() {
 		int pos = 0;
-		if (TournamentDataManager.GetInstance().GetCurrentEventInfo().GetEventType() == TournamentType.Exhibition) {
+		if (TournamentDataManager.GetInstance().GetCurrentEventInfo().GetEventType() == TournamentType.Open) {
 			tempTrophyObject = Resources.Load("Prefabs/Trophies/JS15_trophy_4", typeof(GameObject)) as GameObject;
 			pos = 0;
 		} else if (TournamentDataManager.GetInstance().GetCurrentEventInfo().GetEventType() == TournamentType.Grand_Prix) {

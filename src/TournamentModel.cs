@@ -421,7 +421,7 @@ public class TournamentModel : MonoBehaviour {
 	}
 
 	void StartTournament () {
-		SceneManager.GetInstance().LoadLevel (SceneState.SELECTCHARACTER, true);
+		SceneManager.GetInstance().LoadLevel ((int)Scene.SELECTCHARACTER, true);
 	}
 
 	void BackBtnStateCompetitor () {
@@ -456,9 +456,9 @@ public class TournamentModel : MonoBehaviour {
 		tournamentTopLogo.DeactivateTournamentTopLogo();
 		if(TournamentDataManager.GetInstance().GetIsUnlocking() && TournamentDataManager.GetInstance().CheckIsShowDown()) {
 			TournamentDataManager.GetInstance().SetStoryState(StoryState.PREMATCH);
-			SceneManager.GetInstance().LoadLevel_Fast(SceneState.STORY, true);
+			SceneManager.GetInstance().LoadLevel_Fast((int)Scene.STORY, true);
 		} else {
-			SceneManager.GetInstance().LoadLevel(SceneState.SELECTCHARACTER, true);
+			SceneManager.GetInstance().LoadLevel((int)Scene.SELECTCHARACTER, true);
 		}
 	}
 	
