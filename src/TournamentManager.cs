@@ -74,22 +74,17 @@ public class TournamentManager : MonoBehaviour {
 			others.Add(character);
 		}
 
-		others.Remove(atStake);
 		for (int i = others.Count - 1; i > 0; i--) {
 			int j = UnityEngine.Random.Range(0, i + 1);
 			CharacterData temp = others[i];
 			others[i] = others[j];
 			others[j] = temp;
 		}
-		others = others.GetRange(0, count);
 
-		if (atStake != null) {
-			others[count - 1] = atStake;
-		} else {
-			CharacterData last = others.Find(x => x.IsUnlocked);
-			others.Remove(last);
-			others.Add(last);
-		}
+		CharacterData last = atStake != null ? atStake : others.Find(x => x.IsUnlocked);
+		others.Remove(last);
+		others = others.GetRange(0, count - 1);
+		others.Add(last);
 
 		TournamentDataManager.GetInstance().SetOpponentList(others.ConvertAll(x => x.ID));
 	}

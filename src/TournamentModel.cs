@@ -594,6 +594,7 @@ public class TournamentModel : MonoBehaviour {
 	
 	public void TournamentDeselected() {
 		AlertMessageController.Instance.DestroyMessageBox(true);
+		CurrencySystemController.Instance.CurrencySystemManager().ClearBtnAction();
 		ResetEventInfo(true);
 		tournamentView.EnableButton();
 	}
