@@ -391,6 +391,7 @@ public class ResultManager : MonoBehaviour {
 	}
 
 	private void DeactivateRewardPanelCallback(System.Action _callback) {
+		rewardBtn.onClick.RemoveAllListeners();
 		LeanTween.value(this.gameObject, CurrencyAnimation, new Vector3(rewardCoin, rewardGold), Vector3.zero, 0.3f).setOnComplete(_callback);
 		if(isWin) {
 			// save coin
