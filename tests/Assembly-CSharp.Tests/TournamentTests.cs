@@ -58,7 +58,6 @@ namespace GameTests
         // The selection scene: its UIController, the stat boxes found by path, and the view's fields.
         static SelectionView SelectionScene()
         {
-            TipBoxData.Instance.ExhibitionSingle = 1;
             UI("SelectionIn", "Title");
             GameObject scene = new GameObject("Selection");
             foreach (string p in new[] { "SelectCharacter1", "SelectCharacter2" })
