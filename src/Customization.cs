@@ -4,7 +4,8 @@
  * must set selectedBodySize and meshPath before Init, because InitHair and InitHead look up
  * children under selectedBodySize. InitBody is not part of Init and needs the three body objects
  * assigned first. The resource loaders prefix paths with materialPath, and the shared index field
- * serves as a fill counter that is reset after each array.
+ * serves as a fill counter that is reset after each array. SetCharacter shows the chosen hair and
+ * head and tints them with the chosen colours.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -143,5 +144,23 @@ public abstract class Customization : MonoBehaviour
     protected void ResetIndex()
     {
         index = 0;
+    }
+
+    /// <summary>
+    /// Shows only the chosen hair and head of the selected body, the hair in the chosen hair colour
+    /// and the head in the chosen skin colour.
+    /// </summary>
+    protected void SetCharacter(int _hair, int _hairColor, int _head, int _skinColor)
+    {
+        for (int i = 0; i < maxHair; i++)
+        {
+            hairs[i].gameObject.SetActive(i == _hair);
+            hairs[i].renderer.material.color = hairColors[_hairColor];
+        }
+        for (int i = 0; i < maxHead; i++)
+        {
+            heads[i].gameObject.SetActive(i == _head);
+            heads[i].renderer.material.color = skinColors[_skinColor];
+        }
     }
 }

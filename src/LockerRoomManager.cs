@@ -264,13 +264,12 @@ public class LockerRoomManager : MonoBehaviour {
 
         currentScene = 2;
 
+        characterModel.SetActive(true);
         lockerRoomView.ShowHeader(true);
         
         uiController.ActivateUI(true, new string[] { "Customization" });
 
-        uiController.OnCompleteTransition += delegate{
-            customizationManager.ActivateCustomization(lockerCam);
-        } ;
+        uiController.AddOnCompleteTransition(ActivateCustomization);
 
         characterModel.transform.position = customizationPos;
         characterModel.transform.eulerAngles = customizationRotation;
@@ -296,9 +295,7 @@ public class LockerRoomManager : MonoBehaviour {
 
         uiController.ActivateUI(true, new string[] { "Customization" });
 
-        uiController.OnCompleteTransition += delegate {
-            customizationManager.ActivateCustomization(lockerCam);
-        };
+        uiController.AddOnCompleteTransition(ActivateCustomization);
 
         characterModel.transform.position = customizationPos;
         characterModel.transform.eulerAngles = customizationRotation;
@@ -306,6 +303,13 @@ public class LockerRoomManager : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         LoadCharacterAnimator();
 		TipBoxManager.Instance.ShowTipBox(SceneState.CUSTOME);
+    }
+
+    // Runs once, when the customization panel has come in.
+    void ActivateCustomization()
+    {
+        uiController.OnCompleteTransition -= ActivateCustomization;
+        customizationManager.ActivateCustomization(lockerCam);
     }
 
     IEnumerator EnterTournament()
@@ -514,6 +518,7 @@ public class LockerRoomManager : MonoBehaviour {
     void OnYesButtonClick_OK()
     {
         AlertMessageController.Instance.DestroyMessageBox(true);
+        customizationManager.DeactivateCustomization();
         StartCoroutine("EnterTournament");
     }
 
