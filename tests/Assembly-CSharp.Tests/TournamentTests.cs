@@ -148,5 +148,329 @@ namespace GameTests
             Assert.Equal(21, DataManager.Instance.GetGameData().WinningScore);
             Assert.Equal("InGameScene", SceneManager.GetInstance().GetNextLevel());
         }
+
+        // An avatar or stadium model put in place of its prefab: dressing, holder and animator for a
+        // character, one hair and one head.
+        static void Model(string path, bool character)
+        {
+            GameObject model = new GameObject(path);
+            if (character)
+            {
+                Add<MeshRenderer>(model, "hair_G/Hair0");
+                Add<MeshRenderer>(model, "head_G/Head0");
+                model.AddComponent<Animator>();
+                model.AddComponent<CharDataHolder>();
+                model.AddComponent<CustomizationLoad>();
+            }
+            else model.AddComponent<MeshRenderer>();
+            Engine.SetResource(path, model);
+        }
+
+        // An object the inspector would hand over as a prefab, with texts at the given paths.
+        static GameObject Prefab(string name, params string[] texts)
+        {
+            GameObject prefab = new GameObject(name);
+            foreach (string text in texts) Add<Text>(prefab, text);
+            Engine.SetResource("Tests/" + name, prefab);
+            return prefab;
+        }
+
+        // A character panel: name, country, avatar and the stat box.
+        static GameObject Info(GameObject parent, string name)
+        {
+            Add<Text>(parent, name + "/NameTxt");
+            Add<Text>(parent, name + "/CountryTxt");
+            Add<Image>(parent, name + "/Avatar");
+            foreach (string stat in new[] { "Offense", "Defense", "Accuracy" })
+            {
+                Add<Image>(parent, name + "/StatBox/Img" + stat);
+                Add<Text>(parent, name + "/StatBox/Txt" + stat + "Value");
+            }
+            return parent.transform.Find(name).gameObject;
+        }
+
+        // The tournament scene: what TournamentModel finds by name, and the object with the model,
+        // the manager and the view, the view's fields set as the inspector does.
+        static TournamentView TournamentScene()
+        {
+            Model("Prefabs/Character/Player/Avatar/Player_Medium", true);
+            UI("Tournament List", "Tournament Info", "Tournament Competitor", "Ranking", "JS Plus");
+            new GameObject("UIAudio").AddComponent<UIAudio>();
+            GameObject shop = new GameObject("JSShopManager");
+            foreach (string button in new[] { "EnergyDrink_Btn", "Supershot_Btn" })
+            {
+                Add<Button>(shop, button);
+                Add<Text>(shop, button + "/Count_Txt");
+            }
+            shop.AddComponent<JSShopManager>();
+            new GameObject("TournamentTopLogo").AddComponent<Image>().gameObject.AddComponent<TournamentTopLogo>();
+            new GameObject("PlayerAvatar").AddComponent<PlayerAvatarController>().playerType = PlayerType.PLAYER;
+
+            GameObject go = new GameObject("Tournament");
+            go.SetActive(false);
+            TournamentView view = go.AddComponent<TournamentView>();
+            go.AddComponent<TournamentManager>();
+            go.AddComponent<TournamentModel>();
+            view.title = Add<Text>(go, "Title"); view.date = Add<Text>(go, "Date"); view.noticeTxt = Add<Text>(go, "Notice/Text");
+            view.firstDayTxt = Add<Text>(go, "Day1"); view.secondDayTxt = Add<Text>(go, "Day2"); view.thirdDayTxt = Add<Text>(go, "Day3"); view.fourthDayTxt = Add<Text>(go, "Day4");
+            view.notice = view.noticeTxt.transform.parent.gameObject;
+            view.firstDayTrophy = new GameObject(); view.secondDayTrophy = new GameObject(); view.thirdDayTrophy = new GameObject(); view.fourthDayTrophy = new GameObject();
+            view.firstDaySelect = new GameObject(); view.secondDaySelect = new GameObject(); view.thirdDaySelect = new GameObject(); view.fourthDaySelect = new GameObject();
+            view.worldCupComplete = new GameObject(); view.mainBlocker = new GameObject();
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject slot = new GameObject("Event" + i);
+                foreach (string text in new[] { "CountryTxt", "TypeTxt", "CostTxt" }) Add<Text>(slot, text);
+                view.eventInfo[i] = slot.AddComponent<TournamentEventButton>();
+                view.highlightedBar[i] = new GameObject();
+                view.blocker[i] = new GameObject();
+            }
+            view.nextBtn = Add<Button>(go, "Next"); view.nextText = Add<Text>(go, "Next/Text").gameObject; view.backBtn = Add<Button>(go, "Back");
+            view.playerInfo = Info(go, "PlayerInfo"); view.opponentInfo = Info(go, "OpponentInfo"); view.stadiumInfo = Info(go, "StadiumInfo");
+            Add<Image>(go, "StadiumInfo/Picture");
+            view.imgAvatar = Add<Image>(go, "PlayerInfo/Frame/ImgAvatar").gameObject;
+            view.competitorTitle = Add<Text>(go, "CompetitorTitle"); view.competitorList = new GameObject("Competitors");
+            view.competitorPanelPrefab = Prefab("Competitor", "NameTxt", "CountryTxt");
+            Add<Image>(view.competitorPanelPrefab, "Avatar");
+            view.rankingList = new GameObject("Ranking");
+            view.rankingListPrefab = Prefab("Row", "RankTxt", "PlayerTxt", "PointTxt");
+            view.rankingListPrefab.AddComponent<TournamentRanking>().highlightPrefab = Prefab("Highlight");
+            go.SetActive(true);
+            return view;
+        }
+
+        static TournamentView EnterTournamentScene()
+        {
+            Engine.SceneLoaded = name => { if (name == "TournamentScene") TournamentScene(); };
+            LoadScene("TournamentScene");
+            Engine.Run(1f);
+            return GameObject.Find("Tournament").GetComponent<TournamentView>();
+        }
+
+        static string Message()
+        {
+            return GameObject.Find("MessageBox/Message").GetComponent<Text>().text;
+        }
+
+        // Today's first event paid and entered.
+        static TournamentView Enter()
+        {
+            TournamentView view = EnterTournamentScene();
+            view.OnButtonClick(31);
+            Click("PositiveButton");
+            Click("PositiveButton");
+            Engine.Run(1f);
+            return view;
+        }
+
+        [Fact]
+        public void EnteringPaysTheFeeWithEnoughCoinsAndLeavesTheEventUnselectedWithTooFew()
+        {
+            TournamentView view = EnterTournamentScene();
+            TournamentDataManager tournament = TournamentDataManager.GetInstance();
+            Assert.Equal("SELECT TOURNAMENT", view.title.text);
+            TournamentEventInfo open = view.eventInfo[0].GetInfo();
+            view.OnButtonClick(22);   // tomorrow: shown, not open
+            Assert.True(view.mainBlocker.activeSelf);
+            Assert.Equal("Available on " + DateTime.Today.AddDays(1).ToString("dd/MM/yyyy"), view.noticeTxt.text);
+            view.OnButtonClick(31);
+            Assert.Null(GameObject.Find("MessageBox"));
+
+            view.OnButtonClick(21);
+            PlayerDataManager.Instance.JSCoin = 300;
+            view.OnButtonClick(31);
+            Assert.Equal("This tournament will cost J$500.\nAre you sure you want to participate?", Message());
+            Click("PositiveButton");
+            Assert.Equal("Not enough JS Coin!", Message());
+            Click("PositiveButton");
+            Assert.False(view.highlightedBar[0].activeSelf);
+            Assert.False(tournament.GetIsPlaying());
+            Assert.Equal(300, PlayerDataManager.Instance.JSCoin);
+
+            PlayerDataManager.Instance.JSCoin = 15000;
+            view.OnButtonClick(31);
+            Click("PositiveButton");
+            Assert.Equal("Good Luck!", Message());
+            Click("PositiveButton");
+            Engine.Run(2f);
+            Assert.Equal(14500, PlayerDataManager.Instance.JSCoin);
+            Assert.True(tournament.GetIsPlaying());
+            Assert.Equal(TournamentType.Open, tournament.GetCurrentEventInfo().GetEventType());
+            Assert.Equal(open.GetCountry() + " Open", view.title.text);
+            CharacterData challenger = DataManager.Instance.GetCharacterDataById(tournament.GetCurrentChallenger());
+            Assert.Equal(challenger.FullName, view.opponentInfo.transform.Find("NameTxt").GetComponent<Text>().text);
+            Assert.Equal("30/100", view.playerInfo.transform.Find("StatBox/TxtOffenseValue").GetComponent<Text>().text);
+            Assert.Equal(DataManager.Instance.GetStadiumbyCountry(open.GetCountry()).StadiumName, view.stadiumInfo.transform.Find("NameTxt").GetComponent<Text>().text);
+            Assert.Equal("Top 8", view.competitorTitle.text);
+            Assert.Equal(8, view.competitorList.transform.childCount);
+            Assert.Equal(33, view.rankingList.transform.childCount);
+            Transform mine = view.rankingList.transform.GetChild(tournament.GetCurrentRank() - 1);
+            Assert.Equal("Player", mine.Find("PlayerTxt").GetComponent<Text>().text);
+            Assert.NotNull(mine.Find("Highlight(Clone)"));
+
+            List<int> bracket = new List<int>(tournament.GetCurrentList());
+            Relaunch();
+            tournament = TournamentDataManager.GetInstance();
+            Assert.True(tournament.GetIsPlaying());
+            Assert.Equal(bracket, tournament.GetCurrentList());
+            Assert.Equal(open.GetCountry(), tournament.GetCountry());
+        }
+
+        [Fact]
+        public void AWonMatchAdvancesTheBracketOnceAndALostWorldCupBlocksItForTheDay()
+        {
+            TournamentView view = Enter();
+            TournamentDataManager tournament = TournamentDataManager.GetInstance();
+            int challenger = tournament.GetCurrentChallenger();
+            view.nextBtn.onClick.Invoke();
+            Engine.Run(1f);
+            Assert.Equal("JS SHOP", view.title.text);
+            view.nextBtn.onClick.Invoke();
+            Engine.Run(1f);
+            Assert.Equal(90, PlayerDataManager.Instance.Energy);
+            Assert.Equal(GameMode.TOURNAMENT, DataManager.Instance.GetCurrentGameMode());
+            Assert.Equal(challenger, DataManager.Instance.GetCharacterData(PlayerType.AI).ID);
+            Assert.Equal(DataManager.Instance.GetStadiumbyCountry(tournament.GetCountry()).StadiumID, DataManager.Instance.StadiumID);
+            Assert.Equal(11, DataManager.Instance.GetGameData().WinningScore);
+            Assert.Equal("CharacterSelection", SceneManager.GetInstance().GetNextLevel());
+            LoadScene("CharacterSelection");
+            SelectionView selection = SelectionScene();
+            Swipe(selection.player2SlideArea, -100);   // the tournament's picks stay
+            selection.pointsNext.onClick.Invoke();
+            Assert.Equal(DataManager.Instance.GetCharacterDataById(challenger).FullName, selection.player2Name.text);
+            Assert.Equal("Player", selection.player1Name.text);
+            selection.nextButton.onClick.Invoke();
+            Assert.Equal(challenger, DataManager.Instance.GetCharacterData(PlayerType.AI).ID);
+            Assert.Equal(11, DataManager.Instance.GetGameData().WinningScore);
+            Assert.Equal("InGameScene", SceneManager.GetInstance().GetNextLevel());
+
+            tournament.SetIsWin(true);   // the match's end, as GameplayController records it in a tournament
+            view = EnterTournamentScene();
+            Assert.Equal(TournamentPlaces.Semi_Final, tournament.GetCurrentPlaces());
+            Assert.Equal(3, tournament.GetCurrentList().Count);
+            Assert.DoesNotContain(challenger, tournament.GetCurrentList());
+            Assert.Equal("Semi Final", view.competitorTitle.text);
+            Assert.Equal("10", view.rankingList.transform.GetChild(tournament.GetCurrentRank() - 1).Find("PointTxt").GetComponent<Text>().text);
+            EnterTournamentScene();
+            Assert.Equal(TournamentPlaces.Semi_Final, tournament.GetCurrentPlaces());
+            Assert.Equal(3, tournament.GetCurrentList().Count);
+
+            tournament.SetProgress(true, DateTime.Today, TournamentPlaces.Final, new TournamentEventInfo(2, Country.SPAIN, TournamentType.World_Cup, 3000, TournamentPlaces.Final));
+            tournament.SetOpponentList(new List<int> { 6 });
+            tournament.SaveEventInfo();   // as the entry saves it
+            tournament.SetIsWin(false);
+            view = EnterTournamentScene();
+            Assert.False(tournament.GetIsPlaying());
+            Assert.Equal("SELECT TOURNAMENT", view.title.text);
+            Assert.True(view.worldCupComplete.activeSelf);
+            Assert.True(view.blocker[2].activeSelf);
+            view.OnButtonClick(22);
+            Assert.False(view.blocker[2].activeSelf);
+        }
+
+        // The result scene: what ResultManager finds by name, the models in place of their prefabs,
+        // and its inspector fields.
+        static ResultManager ResultScene()
+        {
+            UI("RewardPanelIn", "RewardPanelOut", "UnlockPanel", "UnlockDoublePanel");
+            new GameObject("UIAudio").AddComponent<UIAudio>();
+            new GameObject("AudienceController").AddComponent<AudienceController>();
+            Model("Prefabs/Character/Player/Avatar/Player_Medium", true);
+            Model("Prefabs/Character/AI/Avatar/AI_06", true);
+            for (int i = 1; i <= 16; i++) Model("Prefabs/Stadiums/Stadium_" + i.ToString("00"), false);
+            for (int i = 1; i <= 4; i++) Model("Prefabs/Trophies/JS15_trophy_" + i, false);
+
+            GameObject go = new GameObject("ResultManager");
+            go.SetActive(false);
+            ResultManager result = go.AddComponent<ResultManager>();
+            result.stadium = new GameObject("Stadium"); result.player1 = new GameObject("Player1"); result.player2 = new GameObject("Player2");
+            for (int i = 0; i < 4; i++) result.trophy[i] = new GameObject("Trophy" + i);
+            result.titleTxt = Add<Text>(go, "Title"); result.earnedReward = Add<Text>(go, "Earned");
+            result.coinText = Add<Text>(go, "Coin"); result.goldText = Add<Text>(go, "Gold"); result.jsPoint = new GameObject("JSPoint");
+            result.rewardChar = Add<Image>(go, "RewardChar"); result.rewardCharTxt = Add<Text>(go, "RewardCharTxt");
+            result.rewardDoubleChar = Add<Image>(go, "RewardDoubleChar"); result.rewardDoubleCharTxt = Add<Text>(go, "RewardDoubleCharTxt");
+            result.rewardBtn = Add<Button>(go, "RewardBtn"); result.rewardBtnTxt = Add<Text>(go, "RewardBtn/Text");
+            result.blackOutPlane = go.AddComponent<CanvasGroup>();
+            go.SetActive(true);
+            return result;
+        }
+
+        static ResultManager EnterResultScene()
+        {
+            Engine.SceneLoaded = name => { if (name == "ResultScene") ResultScene(); };
+            LoadScene("ResultScene");
+            Engine.Run(1.5f);
+            return GameObject.Find("ResultManager").GetComponent<ResultManager>();
+        }
+
+        [Fact]
+        public void WinningTheShowdownPaysOnceUnlocksItsCharacterAndEndsTheTournament()
+        {
+            PlayerDataManager.Instance.AddUnlockedCharacterData(2);   // the other half of the country at stake
+            TournamentView view = Enter();
+            TournamentDataManager tournament = TournamentDataManager.GetInstance();
+            Assert.Equal(1, tournament.GetUnlockedCharacter());   // the lowest UnlockAt still locked
+            for (int round = 0; round < 2; round++)
+            {
+                Assert.False(tournament.GetIsUnlocking());
+                tournament.SetIsWin(true);
+                view = EnterTournamentScene();
+            }
+            Assert.True(tournament.GetIsUnlocking());
+            view.nextBtn.onClick.Invoke();
+            Engine.Run(1f);
+            view.nextBtn.onClick.Invoke();
+            Engine.Run(1f);
+            Assert.Equal("StoryScene", Application.loadedLevelName);   // the pre-match story
+            Assert.Equal(StoryState.PREMATCH, tournament.GetStoryState());
+
+            tournament.SetIsWin(true);
+            int coins = PlayerDataManager.Instance.JSCoin, gold = PlayerDataManager.Instance.JSGold;
+            ResultManager result = EnterResultScene();
+            Assert.Equal("YOU WON!\nCongratulations!", result.titleTxt.text);
+            Assert.Equal("+ 5", result.goldText.text);
+            result.rewardBtn.onClick.Invoke();
+            result.rewardBtn.onClick.Invoke();
+            Engine.Run(1f);
+            Assert.Equal(coins + 500, PlayerDataManager.Instance.JSCoin);
+            Assert.Equal(gold + 5, PlayerDataManager.Instance.JSGold);
+            Assert.Equal(DataManager.Instance.GetCharacterDataById(1).FullName, result.rewardCharTxt.text);
+            result.rewardBtn.onClick.Invoke();
+            Engine.Run(1f);
+            Assert.Equal("CHINA", result.rewardDoubleCharTxt.text);
+            result.rewardBtn.onClick.Invoke();
+            Engine.Run(1f);
+            Assert.Equal(StoryState.LOSE, tournament.GetStoryState());   // told from the loser's side
+            Assert.Equal("StoryScene", SceneManager.GetInstance().GetNextLevel());
+
+            view = EnterTournamentScene();
+            Assert.False(tournament.GetIsPlaying());
+            Assert.Equal(1, tournament.GetTotalWinOpen());
+            Assert.Equal("SELECT TOURNAMENT", view.title.text);
+            Relaunch();
+            Assert.Contains(1, PlayerDataManager.Instance.unlockedCharacterList);
+            Assert.True(DataManager.Instance.GetCharacterDataById(1).IsUnlocked);
+            Assert.Equal(1, TournamentDataManager.GetInstance().GetTotalWin());
+        }
+
+        [Fact]
+        public void AnExhibitionWinPays1000For11Points2000For21OnceAndALossNothing()
+        {
+            DataManager.Instance.OnSaveSelectedGameMode(GameMode.EXHIBITION);
+            DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.PLAYER, id = 6 });
+            foreach (int score in new[] { 11, 21, 0 })
+            {
+                DataManager.Instance.WinnerType = score == 0 ? PlayerType.AI : PlayerType.PLAYER;
+                DataManager.Instance.OnSaveSelectedWinningScore(score == 0 ? 11 : score);
+                int coins = PlayerDataManager.Instance.JSCoin;
+                ResultManager result = EnterResultScene();
+                Assert.StartsWith(score == 0 ? "YOU LOST!" : "YOU WON!", result.titleTxt.text);
+                result.rewardBtn.onClick.Invoke();
+                result.rewardBtn.onClick.Invoke();
+                Engine.Run(1f);
+                Assert.Equal(coins + (score == 11 ? 1000 : score == 21 ? 2000 : 0), PlayerDataManager.Instance.JSCoin);
+                Assert.Equal("ExhibitionSelection", SceneManager.GetInstance().GetNextLevel());
+            }
+        }
     }
 }
