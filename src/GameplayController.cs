@@ -14,6 +14,7 @@
  *   MaxWinningScore;
  * - a won game counts toward MaxWinningCount, with the board between games; the match end records
  *   the winner, the statistics and the daily-achievement progress and loads the result scene.
+ * A tutorial match runs the scene's TutorialController over its rallies instead of the board.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -70,6 +71,7 @@ public class GameplayController : MonoBehaviour
     protected Action OnBallHitNet;
 
     private InformationBoxManager informationBox;
+    private TutorialController tutorialController;
     private Net net;
     private ResourceLoader resourceLoader = new ResourceLoader();
     private StopwatchUtil stopwatch = new StopwatchUtil();
@@ -134,7 +136,10 @@ public class GameplayController : MonoBehaviour
 
         coinStarter = Random.value < 0.5f ? PlayerType.PLAYER : currentOpponent;
         informationBox.SetStarterForCoin(coinStarter == PlayerType.PLAYER ? 1 : 2);
-        informationBox.DisplayBoard(1);
+        if (currentGameType == GameType.TUTORIAL)
+            InitTutorial();
+        else
+            informationBox.DisplayBoard(1);
     }
 
     /// <summary>
@@ -577,6 +582,9 @@ public class GameplayController : MonoBehaviour
         marker.transform.position = new Vector3(currentTargetPosition.x, .01f, currentTargetPosition.z);
         playerAI.SetTurn(true);
         opponentAI.SetTurn(false);
+
+        if (tutorialController != null && tutorialController.GetTutorialType() < (int)TutorialController.TutorialType.WINSMASH)
+            NextTutorial();
     }
 
     public virtual void OnSwipeComplete()
@@ -847,8 +855,10 @@ public class GameplayController : MonoBehaviour
     {
         yield return StartCoroutine(CameraManager.instance.PlayCloseUpCam());
 
-        if (_board == 0)
-            StartRally(_winner, false);
+        if (tutorialController != null && tutorialController.GetTutorialType() == (int)TutorialController.TutorialType.WINSMASH)
+            NextTutorial();
+        else if (_board == 0)
+            StartRally(tutorialController != null ? currentOpponent : _winner, false);
         else
             informationBox.DisplayBoard(_board);
     }
@@ -911,6 +921,54 @@ public class GameplayController : MonoBehaviour
     {
         playerAnimator.StopAnimation();
         opponentAnimator.StopAnimation();
+    }
+
+    #endregion
+
+    #region Tutorial
+
+    /// <summary>
+    /// The tutorial match shows no board: its intro comes first, then each step begins when the
+    /// user's turn comes (the serve, then each shot coming over), and the thank-you once the rally
+    /// of the final smash is over. Every point after the serve is served by the AI, so that the
+    /// next step always meets the user's return.
+    /// </summary>
+    void InitTutorial()
+    {
+        tutorialController = FindObjectOfType<TutorialController>();
+        tutorialController.OnBeginTutorial += OnBeginTutorial;
+        tutorialController.OnStartTutorial += OnStartTutorial;
+        tutorialController.BeginTutorial((int)TutorialController.TutorialType.NONE);
+    }
+
+    void NextTutorial()
+    {
+        tutorialController.GotoNextTutorial();
+        tutorialController.BeginTutorial();
+    }
+
+    /// <summary>
+    /// The serve step starts the rally, the user serving.
+    /// </summary>
+    void OnBeginTutorial(int _type)
+    {
+        if (_type != (int)TutorialController.TutorialType.SERVE) return;
+
+        InitCamera();
+        StartRally(PlayerType.PLAYER, true);
+    }
+
+    /// <summary>
+    /// A step's text is shown. The intro asks for no swipe and goes on to the serve (a frame later,
+    /// so that a click that skipped the intro does not end the serve step's typing); the thank-you
+    /// ends the tutorial.
+    /// </summary>
+    void OnStartTutorial()
+    {
+        if (tutorialController.GetTutorialType() == (int)TutorialController.TutorialType.NONE)
+            Invoke("NextTutorial", 0f);
+        else if (tutorialController.GetTutorialType() == (int)TutorialController.TutorialType.THANKYOU)
+            QuitGame();
     }
 
     #endregion

@@ -2,7 +2,8 @@
  * Reads the player's swipes from the touch screen. A swipe is followed from the first finger down
  * until it lifts: its path is kept in SwipeDataList, and its type is up (NORTH) or down (SOUTH),
  * LONG or SHORT by its length against the screen height. A swipe made with two fingers or more
- * raises OnDoubleSwipeComplete, any other OnSwipeComplete. A touch that barely moves is no swipe.
+ * raises OnDoubleSwipeComplete, any other OnSwipeComplete. A touch that barely moves is no swipe,
+ * and in a tutorial a swipe its TutorialController does not accept is dropped.
  * Swipes are read only while enabled; DisableSwipe also drops one in progress.
  */
 using UnityEngine;
@@ -33,9 +34,18 @@ public class InputController : MonoBehaviour
     public SwipeType MSwipeType { get; private set; }
     public List<Vector2> SwipeDataList { get; private set; }
 
+    // In a tutorial, only the swipes its step accepts are played.
+    private TutorialController tutorialController;
+
     void Awake()
     {
         SwipeDataList = new List<Vector2>();
+    }
+
+    void Start()
+    {
+        if (DataManager.Instance.GetCurrentGameType() == GameType.TUTORIAL)
+            tutorialController = FindObjectOfType<TutorialController>();
     }
 
     void Update()
@@ -79,6 +89,9 @@ public class InputController : MonoBehaviour
             MSwipeType = isLong ? SwipeType.NORTH_LONG : SwipeType.NORTH_SHORT;
         else
             MSwipeType = isLong ? SwipeType.SOUTH_LONG : SwipeType.SOUTH_SHORT;
+
+        if (tutorialController != null && !tutorialController.OnCheckIfInputValid(MSwipeType, fingerCount))
+            return;
 
         Action swipeEvent = fingerCount >= 2 ? OnDoubleSwipeComplete : OnSwipeComplete;
         if (swipeEvent != null)

@@ -50,6 +50,13 @@ public class StartPageView : MonoBehaviour
 		flareGroup.SetActive(false);
 		flareCamera.SetActive(false);
 		DataManager.Instance.IsTapToStartPage = false;
+		// Until the tutorial has been played (its start clears the flag), the tap starts it.
+		if (PlayerDataManager.Instance.IsFirstTime)
+		{
+			DataManager.Instance.OnSaveSelectedGameType(GameType.TUTORIAL);
+			SceneManager.GetInstance().LoadLevel("InGameScene", false);
+			return;
+		}
 		mainMenuManager.UpdateMainUI(-1);
 	}
 

@@ -68,6 +68,7 @@ public class TutorialController : MonoBehaviour {
 
     /// <summary>
     /// Raised by StartTutorial once the hint text is fully shown and swipes may be checked.
+    /// OnBeginTutorial is raised by BeginTutorial with the step it has shown.
     /// </summary>
     public Action OnStartTutorial;
     public Action<int> OnBeginTutorial;
@@ -311,6 +312,11 @@ public class TutorialController : MonoBehaviour {
         }
         isTyping = true;
         isBeginTutorial = false;
+
+        if (OnBeginTutorial != null)
+        {
+            OnBeginTutorial(_type);
+        }
     }
 
     /// <summary>

@@ -102,6 +102,7 @@ namespace GameTests
         [Fact]
         public void FirstLaunchShowsTheTitlePageATapGoesHomeAndLaterLoadsOpenOnHome()
         {
+            PlayerDataManager.Instance.IsFirstTime = false;   // the tutorial was played
             BuildMenu();
             Engine.Step();
             Assert.NotNull(GameObject.Find("StartPage"));
