@@ -107,14 +107,18 @@ namespace GameTests
 
             r.model = Add("Character_Player", null);
             Add("Racquet_Player", r.model.transform, typeof(MeshRenderer));
-            foreach (string body in new[] { "Player_Slim", "Player_Medium", "Player_Large" })
-            {
-                Transform b = Add(body, r.model.transform).transform;
-                Transform hair = Add("hair_G", b).transform, head = Add("head_G", b).transform;
-                for (int i = 0; i < 3; i++) Add("Hair" + i, hair, typeof(MeshRenderer));
-                for (int i = 0; i < 2; i++) Add("Head" + i, head, typeof(MeshRenderer));
-            }
+            foreach (string body in new[] { "Player_Slim", "Player_Medium", "Player_Large" }) Body(body, r.model.transform);
             return r;
+        }
+
+        // A body with three hairs and two heads.
+        static GameObject Body(string name, Transform parent, params Type[] components)
+        {
+            GameObject b = Add(name, parent, components);
+            Transform hair = Add("hair_G", b.transform).transform, head = Add("head_G", b.transform).transform;
+            for (int i = 0; i < 3; i++) Add("Hair" + i, hair, typeof(MeshRenderer));
+            for (int i = 0; i < 2; i++) Add("Head" + i, head, typeof(MeshRenderer));
+            return b;
         }
 
         static Room Enter()
@@ -279,6 +283,37 @@ namespace GameTests
             Assert.Equal("Lose\n1", room.view.a_tournament_txt[5].text);
             Assert.Equal("75%", room.view.a_multiplayer_txt[3].text);
             Assert.Equal(new[] { true, false, false, true }, Array.ConvertAll(new[] { 1, 2, 3, 4 }, i => GameObject.Find("JS15_trophy_" + i) != null));
+        }
+
+        [Fact]
+        public void AvatarIsTheSavedCharacterInItsBodyAndIsCaptured()
+        {
+            CharacterData me = PlayerDataManager.Instance.characterData;
+            me.BodySize = 3;
+            me.Hair = 1;
+            me.HairColor = 3;
+            me.BodyColor = 1;
+            Engine.SetResource("Prefabs/Character/Player/Avatar/Player_Large", Body("Player_Large", null, typeof(CharDataHolder), typeof(CustomizationLoad)));
+            PlayerAvatarController avatar = Add("PlayerAvatar", null, typeof(PlayerAvatarController)).GetComponent<PlayerAvatarController>();
+            avatar.playerType = PlayerType.PLAYER;
+            avatar.targetCamera = Add("AvatarCam", null, typeof(Camera)).GetComponent<Camera>();
+            List<Sprite> captured = new List<Sprite>();
+            avatar.OnCaptureComplete += (type, sprite) => captured.Add(sprite);
+
+            avatar.CreatePlayerAvatar();
+            avatar.CreatePlayerAvatar();
+            avatar.GetCapturedSprite(avatar.gameObject);
+            Engine.Run(0.1f);
+
+            Assert.Equal(1, avatar.transform.childCount);
+            Transform model = avatar.transform.GetChild(0);
+            Assert.Same(me, model.GetComponent<CharDataHolder>().CharData);
+            Assert.True(model.Find("hair_G/Hair1").gameObject.activeSelf);
+            Assert.False(model.Find("hair_G/Hair0").gameObject.activeSelf);
+            Assert.Equal((Color)new Color32(255, 236, 79, 255), model.Find("hair_G/Hair1").renderer.material.color);
+            Assert.Equal((Color)new Color32(232, 172, 119, 255), model.Find("head_G/Head0").renderer.material.color);
+            Assert.Single(captured);
+            Assert.False(avatar.targetCamera.enabled);
         }
     }
 }
