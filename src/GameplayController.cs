@@ -887,6 +887,7 @@ public class GameplayController : MonoBehaviour
         progress.SmashCount = data.player.stat.SmashAttempt;
         progress.SupershotCount = data.player.stat.SupershotCount;
         progress.WinGame = isWin;
+        progress.WinTournament = isWin && DataManager.Instance.GetCurrentGameMode() == GameMode.TOURNAMENT && TournamentDataManager.GetInstance().CheckIsShowDown();
         DataManager.Instance.DailyAchievementData = progress;
         if (DailyAchievementManager.Instance.InitDailyAchievement())
             DailyAchievementManager.Instance.UpdateDailyAchivementsProgress(progress);
