@@ -34,6 +34,7 @@ public class MultiplayerGameplayController : GameplayController
     private int readyCount;
     private int otherReadyCount;
     private bool isNetHit;
+    private bool isMatchOver;
     private string[] otherShot;
 
     void Awake()
@@ -52,10 +53,18 @@ public class MultiplayerGameplayController : GameplayController
         }
     }
 
+    /// <summary>
+    /// A match left before its end (the pause menu's quit) leaves the room, so that the other
+    /// side stops waiting.
+    /// </summary>
     void OnDestroy()
     {
         multiplayer.OnEvent -= OnMultiplayerEvent;
         multiplayer.OnMessage -= OnMultiplayerMessage;
+        if (!isMatchOver)
+        {
+            multiplayer.LeaveRoom();
+        }
     }
 
     void Update()
@@ -245,6 +254,7 @@ public class MultiplayerGameplayController : GameplayController
         }
 
         // The match is over: the winner as host or guest, and the player's record.
+        isMatchOver = true;
         bool isWin = DataManager.Instance.WinnerType == PlayerType.PLAYER;
         DataManager.Instance.WinnerType = isWin == isHost ? PlayerType.PLAYER : PlayerType.PLAYER2;
         PlayerDataManager.Instance.UpdateMultiplayerGameplayData(isWin ? 1 : 2, 1);
@@ -300,12 +310,12 @@ public class MultiplayerGameplayController : GameplayController
     }
 
     /// <summary>
-    /// Without the other player the match cannot go on: back to the lobby.
+    /// Without the other player an unfinished match cannot go on: back to the lobby.
     /// </summary>
     void OnMultiplayerMessage(MultiplayerMessage _message)
     {
-        if (_message == MultiplayerMessage.OnMultiplayerPlayerDisconnected || _message == MultiplayerMessage.OnMultiplayerCloseRoom
-            || _message == MultiplayerMessage.OnMultiplayerServerDisconnected)
+        if (!isMatchOver && (_message == MultiplayerMessage.OnMultiplayerPlayerDisconnected || _message == MultiplayerMessage.OnMultiplayerCloseRoom
+            || _message == MultiplayerMessage.OnMultiplayerServerDisconnected))
         {
             Time.timeScale = 1f;
             RemoveEventListener();

@@ -3,7 +3,8 @@
  * joined. The guest sends its character (PLAYERMODEL) as it comes in and the host answers with
  * its own, the stadium (STADIUM) and the match (GAMEDATA: winning score and match type). The host
  * (PLAYER) keeps itself as player 1 and takes the guest as player 2; the guest (PLAYER2) takes
- * both. The view shows each side's name, "W n / L n", stats and ready tick. The host steps the
+ * both. The view shows each side's name, "W n / L n", stats, avatar (captured by the scene's
+ * "PlayerAvatar1" and "PlayerAvatar2") and ready tick. The host steps the
  * stadium and the score; the guest's Ready (PLAYERSTATE) lets the host Start (LOADGAME), which
  * loads the match for both. Back leaves the room for the lobby.
  */
@@ -202,6 +203,11 @@ public class MultiplayerWaitingController : MonoBehaviour
         view.UpdateStatBar(_type, 1, character.Offense + character.AffectedOffense);
         view.UpdateStatBar(_type, 2, character.Defense + character.AffectedDefense);
         view.UpdateStatBar(_type, 3, character.Accuracy + character.AffectedAccuracy);
+
+        PlayerAvatarController avatar = GameObject.Find(_type == PlayerType.PLAYER ? "PlayerAvatar1" : "PlayerAvatar2").GetComponent<PlayerAvatarController>();
+        avatar.OnCaptureComplete = view.UpdateAvatarImage;
+        avatar.CreatePlayerAvatar();
+        avatar.GetCapturedSprite(_type == PlayerType.PLAYER ? view.p1ImageObj : view.p2ImageObj);
     }
 
     private void ShowStadium()

@@ -85,6 +85,7 @@ namespace GameTests
         {
             Engine.SetResource("Data/Multiplayer/Server", new TextAsset("127.0.0.1:" + server.Port));
             TipBoxData.Instance.MultiplayerLocal = TipBoxData.Instance.MultiplayerOnline = 1;
+            SceneManager.GetInstance().SetIsLoading(false);   // as a finished load leaves it
             Engine.SceneLoaded += name => { if (name == "MultiplayerLobby") BuildLobby(); };
         }
 
@@ -177,6 +178,15 @@ namespace GameTests
             view.matchType = Add<Text>(room, "MatchType"); view.score = Add<Text>(room, "Score");
             view.stadiumCountry = Add<Text>(room, "StadiumCountry"); view.stadiumName = Add<Text>(room, "StadiumName");
             room.AddComponent<MultiplayerWaitingController>();
+            foreach (PlayerType type in new[] { PlayerType.PLAYER, PlayerType.PLAYER2 })
+            {
+                PlayerAvatarController avatar = new GameObject("PlayerAvatar" + (int)type).AddComponent<PlayerAvatarController>();
+                avatar.playerType = type;
+                avatar.targetCamera = new GameObject("AvatarCamera").AddComponent<Camera>();
+            }
+            GameObject body = new GameObject("Player_Medium", typeof(CharDataHolder), typeof(CustomizationLoad));
+            for (int i = 0; i < 2; i++) { Add<MeshRenderer>(body, "hair_G/Hair" + i); Add<MeshRenderer>(body, "head_G/Head" + i); }
+            Engine.SetResource("Prefabs/Character/Player/Avatar/Player_Medium", body);
 
             lobby = scene.AddComponent<LobbyController>();
             lobby.lobbyPanel = Add<Transform>(scene, "LobbyPanel").gameObject;
@@ -248,7 +258,7 @@ namespace GameTests
     
         // A peer's character in the exchange format: 26 '|' fields (id, files, names, country,
         // level, unlock, stats, equipment stats, look, gear, flags, multiplayer wins and losses).
-        private const string PeerCharacter = "0|Player_Medium|Peer Player|Peer|3|5|0|40|50|60|5|6|7|2|3|1|2|1|201|301|401|101|True|True|4|2";
+        private const string PeerCharacter = "0|Player_Medium|Peer Player|Peer|3|5|0|40|50|60|5|6|7|2|1|3|1|2|201|301|401|101|True|True|4|2";
 
         [Fact]
         public void HostExchangesCharactersIntactPicksTheMatchAndStartsItWhenTheGuestIsReady()
@@ -276,6 +286,8 @@ namespace GameTests
             Assert.Equal("W 4 / L 2", view.p2WinLose.text);
             Engine.Run(1f);
             Assert.Equal("45/100", GameObject.Find("SelectCharacter2/StatBox/TxtOffenseValue").GetComponent<Text>().text);
+            Assert.Equal("Peer Player", GameObject.Find("PlayerAvatar2").GetComponentInChildren<CharDataHolder>().CharData.FullName);
+            Assert.True(view.p2Image.gameObject.activeSelf && view.p2Image.sprite != null);   // its captured avatar
             Assert.Equal(mine, DataManager.Instance.GetPlayerStringData());
 
             view.stadiumNextButton.onClick.Invoke();
@@ -338,7 +350,6 @@ namespace GameTests
         // The match scene's objects, as the singles match has them, with the multiplayer controller.
         private void BuildMatch()
         {
-            SceneManager.GetInstance().SetIsLoading(false);
             GameObject ui = new GameObject("UIController");
             ui.AddComponent<UIController>();
             foreach (string image in new[] { "Supershot/Value", "Energy/Value", "Energy/RefValue1", "Energy/RefValue2", "Energy/RefValue3",
@@ -378,9 +389,8 @@ namespace GameTests
             board.SetActive(true);
 
             Engine.SetResource("Prefabs/Stadiums/Stadium_03", new GameObject("Stadium"));
-            foreach (string model in new[] { "Player_Slim", "Player_Medium", "Player_Large" })
-                Engine.SetResource("Prefabs/Character/Player/New/" + model,
-                    new GameObject("Model", typeof(Animator), typeof(CharDataHolder), typeof(CharAnimator), typeof(PlayerAI), typeof(OpponentAI)));
+            Engine.SetResource("Prefabs/Character/Player/New/Player_Medium",   // both players' body
+                new GameObject("Model", typeof(Animator), typeof(CharDataHolder), typeof(CharAnimator), typeof(PlayerAI), typeof(OpponentAI)));
             GameObject nameFrame = new GameObject("NameFrame");
             Add<Text>(nameFrame, "Name");
             Engine.SetResource("Prefabs/NameFrame", nameFrame);
@@ -404,8 +414,8 @@ namespace GameTests
             }
         }
 
-        [Fact]
-        public void TheGuestPlaysFromItsSideAndTheMatchScoresWhatThePeersShotsImply()
+        // The game joins the peer's room as the guest, and the peer starts the match; it serves first.
+        private Peer StartMatchAsGuest()
         {
             Engine.SceneLoaded += name =>
             {
@@ -419,12 +429,11 @@ namespace GameTests
                 if (name == "InGameMultiplayerScene") BuildMatch();
             };
             EnterLobby(GameMode.LAN);
-            string mine = DataManager.Instance.GetPlayerStringData();
             Peer host = NewPeer("LAN");
             host.Send("CREATE", "Court");
             host.Expect("CREATED");
             Press(LobbyButtonType.RandomJoin);
-            Assert.Equal(mine, host.ExpectEvent(MultiplayerEventType.PLAYERMODEL));
+            Assert.Equal(DataManager.Instance.GetPlayerStringData(), host.ExpectEvent(MultiplayerEventType.PLAYERMODEL));
             host.SendEvent(MultiplayerEventType.PLAYERMODEL, PeerCharacter);
             host.SendEvent(MultiplayerEventType.STADIUM, "3");
             host.SendEvent(MultiplayerEventType.GAMEDATA, "11|0");
@@ -435,7 +444,15 @@ namespace GameTests
             DataManager.Instance.GetGameData().MaxWinningCount = 1;   // one game, for a short match
             host.SendEvent(MultiplayerEventType.LOADGAME, string.Empty);
             Until(() => Application.loadedLevelName == "InGameMultiplayerScene");
-            host.SendEvent(MultiplayerEventType.STARTER, "1");   // the host serves first
+            host.SendEvent(MultiplayerEventType.STARTER, "1");
+            return host;
+        }
+
+        [Fact]
+        public void TheGuestPlaysFromItsSideAndTheMatchScoresWhatThePeersShotsImply()
+        {
+            string mine = DataManager.Instance.GetPlayerStringData();
+            Peer host = StartMatchAsGuest();
 
             // Who wins each point: the peer's shots land in the guest's court (P) or out of it (G).
             string points = "PPGGGGGGGGGGG";
@@ -470,6 +487,17 @@ namespace GameTests
             Relaunch();
             Assert.Equal(1, PlayerDataManager.Instance.characterData.multiplayerWin);
             Assert.Equal(1, PlayerDataManager.Instance.gameplayData.totalWin);
+        }
+    
+        [Fact]
+        public void AMatchTheOtherPlayerLeavesGoesBackToTheLobbyUncounted()
+        {
+            Peer host = StartMatchAsGuest();
+            host.ExpectEvent(MultiplayerEventType.TAPSTART);
+            host.Send("LEAVE");
+            Until(() => Application.loadedLevelName == "MultiplayerLobby");
+            Assert.False(MultiplayerManager.Instance.IsInRoom);
+            Assert.Equal(0, PlayerDataManager.Instance.gameplayData.totalGamePlayed);
         }
     }
 }
