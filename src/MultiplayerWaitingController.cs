@@ -4,9 +4,9 @@
  * its own, the stadium (STADIUM) and the match (GAMEDATA: winning score and match type). The host
  * (PLAYER) keeps itself as player 1 and takes the guest as player 2; the guest (PLAYER2) takes
  * both. The view shows each side's name, "W n / L n", stats, avatar (captured by the scene's
- * "PlayerAvatar1" and "PlayerAvatar2") and ready tick. The host steps the
- * stadium and the score; the guest's Ready (PLAYERSTATE) lets the host Start (LOADGAME), which
- * loads the match for both. Back leaves the room for the lobby.
+ * "PlayerAvatar1" and "PlayerAvatar2") and ready tick. The host steps the stadium and the score;
+ * the guest's Ready (PLAYERSTATE) lets the host Start (LOADGAME), which loads the match for both.
+ * Back leaves the room for the lobby.
  */
 using UnityEngine;
 using System.Collections.Generic;
