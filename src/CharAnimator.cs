@@ -15,6 +15,9 @@ public class CharAnimator : MonoBehaviour
     public Action OnBallServe;
     public Action OnHitAnimationRunning;
 
+    // How long the last stroke's swing takes from its start (for the user, the swipe) to the contact.
+    public float SwingTime { get; private set; }
+
     enum Swing
     {
         NONE,
@@ -165,6 +168,7 @@ public class CharAnimator : MonoBehaviour
     {
         swing = Swing.HIT;
         swingTimer = hasHitPoint ? Mathf.Max(0.05f, ball.CalculateTimeToReach(ball.GetCurrentCurveRatio(), hitRatio)) : 0.05f;
+        SwingTime = swingTimer;
         animator.SetTrigger(_isJump ? "BackSmash" : "Hit");
 
         if (OnHitAnimationRunning != null)

@@ -43,7 +43,6 @@ public class DoubleGameplayController : GameplayController
     /// Holders carry each character's CharData and its Stamina and SuperShot meters, which the hit
     /// handlers and RoundOverAnim change.
     /// </summary>
-    private CharDataHolder playerHolder = null;
     private CharDataHolder coPlayerHolder = null;
     private CharDataHolder opponentHolder = null;
     private CharDataHolder coOpponentHolder = null;
@@ -407,7 +406,7 @@ public class DoubleGameplayController : GameplayController
     /// Mirrors AddEventListener. It must run while the same four animators and inputHandler are
     /// still assigned, or the handlers stay attached to the old objects.
     /// </summary>
-    public void RemoveEventListerner()
+    public override void RemoveEventListerner()
     {
         RemoveEventListener();
 
@@ -626,9 +625,9 @@ public class DoubleGameplayController : GameplayController
 
         }
 
-        // The first test reads opponentHolder's meter and CharData whichever character is hitting.
-        // If it passes, a super shot starts from the hitter's position toward currPositionSign.
-        if (opponentHolder.SuperShot.IsFull && currentHitterOpponent.GetSuperShotByStat(opponentHolder.CharData))
+        // The hitter's own meter and stats decide its super shot, which starts from the hitter's
+        // position toward currPositionSign.
+        if (currentHitterHolder.SuperShot.IsFull && currentHitterOpponent.GetSuperShotByStat(currentHitterHolder.CharData))
         {
             OnActiveSuperShot( currentHitterHolder, currentHitterOpponent.transform.position, currPositionSign );
         }
@@ -639,7 +638,7 @@ public class DoubleGameplayController : GameplayController
                 // Facing an incoming super shot: an attack shot is answered with a super shot when
                 // the tested meter is full, while a defend shot clears the flag and gets a normal
                 // return.
-                if( superShot.IsAttack && opponentHolder.SuperShot.IsFull ) //defend if opponent have full superShot value
+                if( superShot.IsAttack && currentHitterHolder.SuperShot.IsFull ) //defend if opponent have full superShot value
                 {
                     OnActiveSuperShot( currentHitterHolder, currentHitterOpponent.transform.position, currPositionSign );
                 }
@@ -708,11 +707,11 @@ public class DoubleGameplayController : GameplayController
         currentSender = ( ( currentHitter == PlayerType.COPLAYER ) ? PlayerType.COPLAYER : currentHitter );
         currentHitter = ( ( currentSender == PlayerType.COPLAYER ) ? currentOpponent : PlayerType.PLAYER );
 
-        // Turns pass to the user's pair, and the rivals' turns are cleared.
-        playerAI.SetTurn( true );
-        coPlayerAI.SetTurn( true );
-        opponentAI.SetTurn( false );
-        coOpponentAI.SetTurn( false );
+        // Turns pass to the other pair: the rivals after a partner's shot, else the user's pair.
+        playerAI.SetTurn( currentSender != PlayerType.COPLAYER );
+        coPlayerAI.SetTurn( currentSender != PlayerType.COPLAYER );
+        opponentAI.SetTurn( currentSender == PlayerType.COPLAYER );
+        coOpponentAI.SetTurn( currentSender == PlayerType.COPLAYER );
 
         if( !isServing )
         {
@@ -725,7 +724,8 @@ public class DoubleGameplayController : GameplayController
 
             // If the partner must return, it moves through OpponentMovetoHitBall, and the current
             // refs are then pointed at it. If the partner just hit, the chosen character is moved.
-            // When the user is chosen, nothing moves, because the user returns by swiping.
+            // When the user is chosen, nothing moves, because the user returns by swiping; the
+            // current refs are pointed at the user.
             if( currentHitter == PlayerType.COPLAYER )
             {
                 OpponentMovetoHitBall( currentHitter );
@@ -736,6 +736,8 @@ public class DoubleGameplayController : GameplayController
             {   
                 OpponentMovetoHitBall( currentHitter );
             }
+            else if( currentHitter == PlayerType.PLAYER )
+                SetCurrentHitterPlayer( ref currentHitterPlayer, ref currentAnimator );
         }
     }
     
@@ -835,7 +837,7 @@ public class DoubleGameplayController : GameplayController
     /// 3 adds AIData.excellent. Example: _type 2 after a partner shot adds AIData.good to
     /// coPlayerHolder. Other grades or senders change nothing.
     /// </summary>
-    public void OnUpdateSuperhotValue( int _type )
+    public override void OnUpdateSuperhotValue( int _type )
     {
         switch( currentSender )
         {

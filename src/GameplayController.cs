@@ -79,7 +79,7 @@ public class GameplayController : MonoBehaviour
     private GameObject opponent;
     private PlayerAI playerAI;
     private OpponentAI opponentAI;
-    private CharDataHolder playerHolder;
+    protected CharDataHolder playerHolder;
     private CharDataHolder opponentHolder;
     private CharAnimator playerAnimator;
     private CharAnimator opponentAnimator;
@@ -280,6 +280,14 @@ public class GameplayController : MonoBehaviour
         informationBox.OnGameOver -= OnBoardGameOver;
     }
 
+    /// <summary>
+    /// The teardown's remover: a subclass that adds listeners of its own removes them here too.
+    /// </summary>
+    public virtual void RemoveEventListerner()
+    {
+        RemoveEventListener();
+    }
+
     #endregion
 
     #region Board
@@ -300,7 +308,7 @@ public class GameplayController : MonoBehaviour
 
     void OnBoardGameOver()
     {
-        RemoveEventListener();
+        RemoveEventListerner();
         RemovePlayerData();
         SceneManager.GetInstance().LoadLevel("ResultScene");
     }
@@ -449,18 +457,14 @@ public class GameplayController : MonoBehaviour
     }
 
     /// <summary>
-    /// A contact: the user's or the other side's hit. The serve counts as returned once the
-    /// receiving side has hit, and the turn passes.
+    /// A contact: the user's or the other side's hit. The serve counts as returned as soon as the
+    /// receiving side hits, so that the return is judged by the whole court; the turn passes.
     /// </summary>
     public void OnBallHit()
     {
         PlayerType hitter = currentHitter;
         bool isRallyShot = isAlreadyServe;
-
-        if (currentHitter == PlayerType.PLAYER)
-            OnPlayerHitBall();
-        else
-            OnOpponentHitBall();
+        bool isSwipeShot = isRallyShot && hitter == PlayerType.PLAYER && !isSuperShot;
 
         if (isServe && hitter != currentStarter)
         {
@@ -468,10 +472,27 @@ public class GameplayController : MonoBehaviour
             areaCheckerHandler.TriggerColliderOnOff(false, null);
         }
 
+        if (currentHitter == PlayerType.PLAYER)
+            OnPlayerHitBall();
+        else
+            OnOpponentHitBall();
+
         if (isRallyShot)
             CountShot();
 
+        if (isSwipeShot)
+            OnUpdateSuperhotValue(playerHolder.CharAnimator.SwingTime <= 0.25f ? 3 : playerHolder.CharAnimator.SwingTime <= 0.5f ? 2 : 1);
+
         CheckPlayerTurn();
+    }
+
+    /// <summary>
+    /// The grade of the user's swipe in a rally, by how long before the contact it came: 3
+    /// (excellent) within 0.25 s, 2 (good) within 0.5 s, else 1 (poor). The doubles match credits
+    /// it to the super-shot meter of the shot's sender.
+    /// </summary>
+    public virtual void OnUpdateSuperhotValue(int _type)
+    {
     }
 
     public virtual void OnPlayerHitBall()
@@ -943,7 +964,7 @@ public class GameplayController : MonoBehaviour
     public void QuitGame()
     {
         Time.timeScale = 1f;
-        RemoveEventListener();
+        RemoveEventListerner();
         DataManager.Instance.ResetGameData();
         SceneManager.GetInstance().BackToMenu(true);
     }

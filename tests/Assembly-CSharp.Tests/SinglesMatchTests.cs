@@ -7,17 +7,17 @@ using Swipe = InputController.SwipeType;
 
 namespace GameTests
 {
-    /// <summary>The singles match: GameplayController with the ball, the characters and their AI.</summary>
-    public class SinglesMatchTests : GameTest
+    /// <summary>A match's scene, built as the in-game scene and the character prefabs hold it, and a user who swipes.</summary>
+    public abstract class MatchTest : GameTest
     {
-        Ball ball;
-        GameObject serveIndicator;
-        Button pauseButton, backButton, menuButton, infoButton;
-        Vector3 lastTarget;
+        protected Ball ball;
+        protected GameObject serveIndicator;
+        protected Button pauseButton, backButton, menuButton, infoButton;
+        protected Vector3 lastTarget;
         int frame;
 
         // An object at a path of names, made with the parents it needs.
-        static GameObject Make(string path, params Type[] components)
+        protected static GameObject Make(string path, params Type[] components)
         {
             Transform parent = null;
             GameObject go = null;
@@ -32,8 +32,8 @@ namespace GameTests
             return go;
         }
 
-        // The in-game scene's objects and the character prefabs, then the controller.
-        void BuildScene(GameDifficulty difficulty = GameDifficulty.NORMAL)
+        // The in-game scene's objects and the character prefabs (four, for doubles), then the controller.
+        protected void BuildScene(GameDifficulty difficulty = GameDifficulty.NORMAL, Type controllerType = null)
         {
             UnityEngine.Random.InitState(7);
             SceneManager.GetInstance().SetIsLoading(false);   // as the loading scene leaves it
@@ -81,7 +81,10 @@ namespace GameTests
             Engine.SetResource("Prefabs/Stadiums/Stadium_01", new GameObject("Stadium"));
             DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.PLAYER, id = 3 });
             DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.AI, id = 5 });
-            foreach (string model in new[] { "AI_03", "AI_05" })
+            DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.COPLAYER, id = 4 });
+            DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.COAI, id = 6 });
+            if (DataManager.Instance.GetCurrentGameType() == GameType.DOUBLE) Make("DoubleFormationController", typeof(DoubleFormationController));
+            foreach (string model in new[] { "AI_03", "AI_04", "AI_05", "AI_06" })
                 Engine.SetResource("Prefabs/Character/AI/New/" + model,
                     new GameObject("Model", typeof(Animator), typeof(CharDataHolder), typeof(CharAnimator), typeof(PlayerAI), typeof(OpponentAI)));
             GameObject nameFrame = new GameObject("NameFrame");
@@ -90,7 +93,7 @@ namespace GameTests
 
             GameObject go = new GameObject("GameplayController");
             go.SetActive(false);
-            GameplayController controller = go.AddComponent<GameplayController>();
+            GameplayController controller = (GameplayController)go.AddComponent(controllerType ?? typeof(GameplayController));
             controller.nameFrame = nameFrame;
             controller.playerIndicator = new GameObject("Circle");
             controller.serveIndicator = serveIndicator = new GameObject("ServeIndicator");
@@ -102,7 +105,7 @@ namespace GameTests
             menuButton.onClick.AddListener(controller.QuitGame);
         }
 
-        static void Flick(Swipe type, float slant = 0f, int fingers = 1)
+        protected static void Flick(Swipe type, float slant = 0f, int fingers = 1)
         {
             bool isUp = type == Swipe.NORTH_LONG || type == Swipe.NORTH_SHORT;
             float length = type == Swipe.NORTH_LONG || type == Swipe.SOUTH_LONG ? 300f : 100f;
@@ -116,7 +119,7 @@ namespace GameTests
 
         // Plays frames, the user swiping from the script every 20 frames and going on from the
         // board, until the condition holds.
-        bool Play(Func<bool> until, Action<int> script = null, float seconds = 60f)
+        protected bool Play(Func<bool> until, Action<int> script = null, float seconds = 60f)
         {
             for (int end = frame + (int)(seconds * 60); frame < end; frame++)
             {
@@ -129,19 +132,24 @@ namespace GameTests
         }
 
         // True once when a new shot has left the racquet.
-        bool NewFlight()
+        protected bool NewFlight()
         {
             bool isNew = ball.IsMoving && ball.GetTargetPosition() != lastTarget;
             lastTarget = ball.GetTargetPosition();
             return isNew;
         }
 
-        static CharDataHolder Holder(string name)
+        protected static CharDataHolder Holder(string name)
         {
             return GameObject.Find(name).GetComponent<CharDataHolder>();
         }
 
-        static readonly Swipe[] AllSwipes = { Swipe.NORTH_LONG, Swipe.SOUTH_LONG, Swipe.SOUTH_SHORT, Swipe.NORTH_SHORT };
+        protected static readonly Swipe[] AllSwipes = { Swipe.NORTH_LONG, Swipe.SOUTH_LONG, Swipe.SOUTH_SHORT, Swipe.NORTH_SHORT };
+    }
+
+    /// <summary>The singles match: GameplayController with the ball, the characters and their AI.</summary>
+    public class SinglesMatchTests : MatchTest
+    {
 
         [Fact]
         public void AWholeMatchAgainstTheAIRunsToItsEndAndTheResultScene()
