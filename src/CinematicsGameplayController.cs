@@ -294,6 +294,7 @@ public class CinematicsGameplayController : GameplayController{
     }
 
     public override void OnPlayerLoadComplete(){
+        StartRally(PlayerType.PLAYER, true);
     }
 
     public override void RemovePlayerData(){

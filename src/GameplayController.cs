@@ -322,7 +322,7 @@ public class GameplayController : MonoBehaviour
 
     #region Rally
 
-    void StartRally(PlayerType _side, bool _isFirstRound)
+    protected void StartRally(PlayerType _side, bool _isFirstRound)
     {
         GameDataController gameDataController = DataManager.Instance.GetGameDataController();
         CheckPlayerServe(_side, _isFirstRound, gameDataController.GetCurrentScore(_side));

@@ -122,6 +122,33 @@ namespace GameTests
             Assert.True(bonuses.Count > 1);
         }
 
+        [Theory]
+        [InlineData(GameType.SINGLE)]
+        [InlineData(GameType.DOUBLE)]
+        public void TheCinematicRallyDrivesBackAndForthAndNeverScores(GameType type)
+        {
+            DataManager.Instance.OnSaveSelectedGameType(type);
+            BuildScene(controllerType: typeof(CinematicsGameplayController));
+            Engine.Step();
+            string[] names = type == GameType.DOUBLE ? new[] { "CiPlayer", "CiCoPlayer", "CiOpponent", "CiCoOpponent" } : new[] { "CiPlayer", "CiOpponent" };
+            List<string> hits = new List<string>();
+            List<Vector3> targets = new List<Vector3>();
+            foreach (string name in names)
+                Holder(name).CharAnimator.OnBallHit += () => { hits.Add(name); targets.Add(ball.GetTargetPosition()); };
+            Play(() => false, null, 120f);
+
+            // Drive after drive to the scripted points, each side in turn and in doubles each player
+            // of a side in turn, until the end; no point is ever scored.
+            Assert.True(hits.Count > 200 && ball.IsMoving, hits.Count + " hits");
+            for (int i = 1; i < hits.Count; i++)
+                Assert.NotEqual(hits[i - 1].Contains("Player"), hits[i].Contains("Player"));
+            for (int i = 2; i < hits.Count; i++)
+                Assert.Equal(type == GameType.DOUBLE, hits[i - 2] != hits[i]);
+            Assert.All(targets, at => Assert.Equal(new Vector3(type == GameType.DOUBLE ? 2f : 0f, 0, 4.5f), new Vector3(Math.Abs(at.x), at.y, Math.Abs(at.z))));
+            GameData data = DataManager.Instance.GetGameData();
+            Assert.Equal(0, data.player.Score.Sum() + data.opponent.Score.Sum());
+        }
+
         [Fact]
         public void TheFormationPicksServerAndReceiverSwitchesCourtsAndCoversByShotType()
         {
