@@ -30,8 +30,8 @@ namespace GameTests
             return go;
         }
 
-        // The in-game scene's objects and the character prefabs, then the controller.
-        protected void BuildScene(GameDifficulty difficulty = GameDifficulty.NORMAL)
+        // The in-game scene's objects and the character prefabs (four, for doubles), then the controller.
+        protected void BuildScene(GameDifficulty difficulty = GameDifficulty.NORMAL, Type controllerType = null)
         {
             UnityEngine.Random.InitState(7);
             SceneManager.GetInstance().SetIsLoading(false);   // as the loading scene leaves it
@@ -79,7 +79,10 @@ namespace GameTests
             Engine.SetResource("Prefabs/Stadiums/Stadium_01", new GameObject("Stadium"));
             DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.PLAYER, id = 3 });
             DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.AI, id = 5 });
-            foreach (string model in new[] { "AI_03", "AI_05" })
+            DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.COPLAYER, id = 4 });
+            DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.COAI, id = 6 });
+            if (DataManager.Instance.GetCurrentGameType() == GameType.DOUBLE) Make("DoubleFormationController", typeof(DoubleFormationController));
+            foreach (string model in new[] { "AI_03", "AI_04", "AI_05", "AI_06" })
                 Engine.SetResource("Prefabs/Character/AI/New/" + model,
                     new GameObject("Model", typeof(Animator), typeof(CharDataHolder), typeof(CharAnimator), typeof(PlayerAI), typeof(OpponentAI)));
             GameObject nameFrame = new GameObject("NameFrame");
@@ -88,7 +91,7 @@ namespace GameTests
 
             GameObject go = new GameObject("GameplayController");
             go.SetActive(false);
-            GameplayController controller = go.AddComponent<GameplayController>();
+            GameplayController controller = (GameplayController)go.AddComponent(controllerType ?? typeof(GameplayController));
             controller.nameFrame = nameFrame;
             controller.playerIndicator = new GameObject("Circle");
             controller.serveIndicator = serveIndicator = new GameObject("ServeIndicator");
