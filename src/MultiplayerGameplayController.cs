@@ -21,7 +21,6 @@ public class MultiplayerGameplayController : GameplayController
     private bool isHost;
 
     private GameObject opponent;
-    private CharDataHolder playerHolder;
     private CharDataHolder opponentHolder;
     private PlayerAI playerAI;
     private OpponentAI opponentAI;
@@ -92,7 +91,6 @@ public class MultiplayerGameplayController : GameplayController
         character.transform.position = Mirror(character.transform.position);
         if (_playerType == PlayerType.PLAYER)
         {
-            playerHolder = character.GetComponent<CharDataHolder>();
             playerAI = playerHolder.PlayerAIController;
         }
         else
