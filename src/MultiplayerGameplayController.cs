@@ -79,8 +79,8 @@ public class MultiplayerGameplayController : GameplayController
     }
 
     /// <summary>
-    /// Both players are customised characters, loaded by body size; the guest's stand mirrored,
-    /// on the side of its signs.
+    /// Both players are customised characters, loaded by body size; on the guest both stand
+    /// mirrored, each on the side of its sign.
     /// </summary>
     public override void InitPlayer(GameObject _charModel, CharacterData _charData, PlayerType _playerType)
     {
