@@ -10,13 +10,6 @@ namespace GameTests
     /// <summary>Tips, daily achievements, the match information board, the typer, the story and the credits.</summary>
     public class InformationStoryTests : GameTest
     {
-        private static T Add<T>(Transform parent, string name) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            return go.AddComponent<T>();
-        }
-
         [Fact]
         public void AOneTimeHelpBoxShowsOnceAndItsFlagSurvivesARelaunch()
         {
@@ -33,9 +26,9 @@ namespace GameTests
             // A built prefab in place of Prefabs/Tip/TipBox: the first visit fills it, later ones do not.
             GameObject prefab = new GameObject("TipBox");
             prefab.SetActive(false);
-            Add<Text>(prefab.transform, "TipHeaderText");
-            Add<Text>(prefab.transform, "TipContentText");
-            Add<UIController>(prefab.transform, "TipBoxUIController");
+            Build.Add<Text>(prefab.transform, "TipHeaderText");
+            Build.Add<Text>(prefab.transform, "TipContentText");
+            Build.Add<UIController>(prefab.transform, "TipBoxUIController");
             Engine.SetResource("Prefabs/Tip/TipBox", prefab);
             prefab.SetActive(true);
 
@@ -66,7 +59,7 @@ namespace GameTests
             {
                 for (int i = 1; i <= 3; i++) names.Add("Daily" + i + n);
             }
-            foreach (string n in names) Add<Text>(null, n);
+            foreach (string n in names) Build.Add<Text>(null, n);
             GameObject.Find("DailyAchievementButton").AddComponent<Button>();
             GameObject popup = new GameObject("DailyAchievement");
             popup.AddComponent<CanvasGroup>();
@@ -165,10 +158,10 @@ namespace GameTests
             view = go.AddComponent<InformationBoxView>();
             view.board = new GameObject("Board");
             view.scrollContent = new GameObject("Content");
-            view.infoButton = Add<Button>(null, "InfoButton");
-            view.gameTitle = Add<Text>(null, "Title");
-            view.playerNames = new[] { Add<Text>(null, "P1"), Add<Text>(null, "P2") };
-            view.coinStarterText = Add<Text>(null, "Coin");
+            view.infoButton = Build.Add<Button>(null, "InfoButton");
+            view.gameTitle = Build.Add<Text>(null, "Title");
+            view.playerNames = new[] { Build.Add<Text>(null, "P1"), Build.Add<Text>(null, "P2") };
+            view.coinStarterText = Build.Add<Text>(null, "Coin");
             view.contents = new GameObject[7];
             for (int i = 0; i < 7; i++) view.contents[i] = new GameObject("Content" + i);
             InformationBoxManager manager = go.AddComponent<InformationBoxManager>();
@@ -212,7 +205,7 @@ namespace GameTests
         {
             InformationBoxView view;
             InformationBoxManager manager = BuildBoard(out view);
-            view.postGameScore = Add<Text>(null, "PostGameScore");
+            view.postGameScore = Build.Add<Text>(null, "PostGameScore");
             GameData game = DataManager.Instance.GetGameData();
             game.player.Score = new[] { 11, 0, 0 };
             game.opponent.Score = new[] { 7, 0, 0 };
@@ -238,7 +231,7 @@ namespace GameTests
         [Fact]
         public void TheTyperTypesOnRealTimeAndSkipCompletesTheText()
         {
-            Text text = Add<Text>(null, "DialogTxt");
+            Text text = Build.Add<Text>(null, "DialogTxt");
             int finished = 0, skipped = 0;
             Time.timeScale = 0;
             TyperAnimationManager typer = TyperAnimationManager.Instance;
@@ -275,9 +268,9 @@ namespace GameTests
                 TournamentDataManager.GetInstance().SetOpponentList(new List<int> { 26, 1 });
                 TournamentDataManager.GetInstance().SetStoryState(state);
                 GameObject story = new GameObject("StoryScript");
-                foreach (string n in new[] { "ContinueTxt", "CharacterNameTxt", "DialogTxt" }) Add<Text>(story.transform, n);
-                Add<Image>(story.transform, "Button").gameObject.AddComponent<Button>();
-                Add<Image>(story.transform, "CharacterImg");
+                foreach (string n in new[] { "ContinueTxt", "CharacterNameTxt", "DialogTxt" }) Build.Add<Text>(story.transform, n);
+                Build.Add<Image>(story.transform, "Button").gameObject.AddComponent<Button>();
+                Build.Add<Image>(story.transform, "CharacterImg");
                 StoryView view = story.AddComponent<StoryView>();
                 GameObject fader = new GameObject("screenFader");
                 fader.AddComponent<CanvasGroup>();
@@ -302,7 +295,7 @@ namespace GameTests
         public void TheCreditsLoopTheirMusicSpeedUpWhileHeldAndQuitToTheMenu()
         {
             CreditView credits = new GameObject("Credits").AddComponent<CreditView>();
-            credits.gameTitle = Add<Text>(null, "Title");
+            credits.gameTitle = Build.Add<Text>(null, "Title");
             credits.creditAnimation = credits.gameObject.AddComponent<Animation>();
             Engine.Step();
             AudioSource music = AudioManager.GetInstance().GetComponent<AudioSource>();

@@ -124,22 +124,6 @@ namespace GameTests
             }
         }
 
-        private static T Add<T>(GameObject _parent, string _path) where T : Component
-        {
-            Transform t = _parent.transform;
-            foreach (string name in _path.Split('/'))
-            {
-                Transform child = t.Find(name);
-                if (child == null)
-                {
-                    child = new GameObject(name).transform;
-                    child.SetParent(t, false);
-                }
-                t = child;
-            }
-            return t.gameObject.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
-        }
-
         // The lobby scene: the lobby's panels and the waiting room (inactive until a room is entered).
         private void BuildLobby()
         {
@@ -159,24 +143,24 @@ namespace GameTests
             GameObject room = new GameObject("WaitingRoom");
             foreach (string p in new[] { "SelectCharacter1", "SelectCharacter2" })
             {
-                Add<Image>(room, p + "/Image");
-                Add<Transform>(room, p + "/ImgTap");
+                Build.Add<Image>(room.transform, p + "/Image");
+                Build.Add<Transform>(room.transform, p + "/ImgTap");
                 foreach (string stat in new[] { "Offense", "Defense", "Accuracy" })
                 {
-                    Add<Image>(room, p + "/StatBox/Img" + stat);
-                    Add<Text>(room, p + "/StatBox/Txt" + stat + "Value");
+                    Build.Add<Image>(room.transform, p + "/StatBox/Img" + stat);
+                    Build.Add<Text>(room.transform, p + "/StatBox/Txt" + stat + "Value");
                 }
             }
-            foreach (string t in new[] { "TxtNext", "TxtBack", "TxtWaiting" }) Add<Text>(room, "TitleBanner/" + t);
+            foreach (string t in new[] { "TxtNext", "TxtBack", "TxtWaiting" }) Build.Add<Text>(room.transform, "TitleBanner/" + t);
             room.SetActive(false);
             view = room.AddComponent<MultiplayerWaitingView>();
-            view.backButton = Add<Button>(room, "Back"); view.nextButton = Add<Button>(room, "Next");
-            view.stadiumBackButton = Add<Button>(room, "StadiumBack"); view.stadiumNextButton = Add<Button>(room, "StadiumNext");
-            view.waitingRoomTitle = Add<Text>(room, "RoomTitle"); view.stadiumSprite = Add<Image>(room, "Stadium");
-            view.p1Name = Add<Text>(room, "P1Name"); view.p1WinLose = Add<Text>(room, "P1WinLose");
-            view.p2Name = Add<Text>(room, "P2Name"); view.p2WinLose = Add<Text>(room, "P2WinLose");
-            view.matchType = Add<Text>(room, "MatchType"); view.score = Add<Text>(room, "Score");
-            view.stadiumCountry = Add<Text>(room, "StadiumCountry"); view.stadiumName = Add<Text>(room, "StadiumName");
+            view.backButton = Build.Add<Button>(room.transform, "Back"); view.nextButton = Build.Add<Button>(room.transform, "Next");
+            view.stadiumBackButton = Build.Add<Button>(room.transform, "StadiumBack"); view.stadiumNextButton = Build.Add<Button>(room.transform, "StadiumNext");
+            view.waitingRoomTitle = Build.Add<Text>(room.transform, "RoomTitle"); view.stadiumSprite = Build.Add<Image>(room.transform, "Stadium");
+            view.p1Name = Build.Add<Text>(room.transform, "P1Name"); view.p1WinLose = Build.Add<Text>(room.transform, "P1WinLose");
+            view.p2Name = Build.Add<Text>(room.transform, "P2Name"); view.p2WinLose = Build.Add<Text>(room.transform, "P2WinLose");
+            view.matchType = Build.Add<Text>(room.transform, "MatchType"); view.score = Build.Add<Text>(room.transform, "Score");
+            view.stadiumCountry = Build.Add<Text>(room.transform, "StadiumCountry"); view.stadiumName = Build.Add<Text>(room.transform, "StadiumName");
             room.AddComponent<MultiplayerWaitingController>();
             foreach (PlayerType type in new[] { PlayerType.PLAYER, PlayerType.PLAYER2 })
             {
@@ -185,17 +169,17 @@ namespace GameTests
                 avatar.targetCamera = new GameObject("AvatarCamera").AddComponent<Camera>();
             }
             GameObject body = new GameObject("Player_Medium", typeof(CharDataHolder), typeof(CustomizationLoad));
-            for (int i = 0; i < 2; i++) { Add<MeshRenderer>(body, "hair_G/Hair" + i); Add<MeshRenderer>(body, "head_G/Head" + i); }
+            for (int i = 0; i < 2; i++) { Build.Add<MeshRenderer>(body.transform, "hair_G/Hair" + i); Build.Add<MeshRenderer>(body.transform, "head_G/Head" + i); }
             Engine.SetResource("Prefabs/Character/Player/Avatar/Player_Medium", body);
 
             lobby = scene.AddComponent<LobbyController>();
-            lobby.lobbyPanel = Add<Transform>(scene, "LobbyPanel").gameObject;
-            lobby.findingPanel = Add<Transform>(scene, "LobbyPanel/Finding").gameObject;
-            lobby.creatingPanel = Add<Transform>(scene, "LobbyPanel/Creating").gameObject;
-            lobby.serverList = Add<Transform>(scene, "LobbyPanel/ServerList").gameObject;
-            lobby.roomList = Add<Transform>(scene, "LobbyPanel/Finding/RoomList");
-            lobby.roomName = Add<InputField>(scene, "LobbyPanel/Creating/RoomName");
-            lobby.message = Add<Text>(scene, "LobbyPanel/Message");
+            lobby.lobbyPanel = Build.Add<Transform>(scene.transform, "LobbyPanel").gameObject;
+            lobby.findingPanel = Build.Add<Transform>(scene.transform, "LobbyPanel/Finding").gameObject;
+            lobby.creatingPanel = Build.Add<Transform>(scene.transform, "LobbyPanel/Creating").gameObject;
+            lobby.serverList = Build.Add<Transform>(scene.transform, "LobbyPanel/ServerList").gameObject;
+            lobby.roomList = Build.Add<Transform>(scene.transform, "LobbyPanel/Finding/RoomList");
+            lobby.roomName = Build.Add<InputField>(scene.transform, "LobbyPanel/Creating/RoomName");
+            lobby.message = Build.Add<Text>(scene.transform, "LobbyPanel/Message");
             lobby.waitingRoom = room;
         }
 
@@ -354,13 +338,13 @@ namespace GameTests
             ui.AddComponent<UIController>();
             foreach (string image in new[] { "Supershot/Value", "Energy/Value", "Energy/RefValue1", "Energy/RefValue2", "Energy/RefValue3",
                 "InGameUi/ScoreDisplay/TournamentLogo", "InGameUi/ScoreDisplay/Player1Flag", "InGameUi/ScoreDisplay/Player2Flag" })
-                Add<Image>(ui, image);
+                Build.Add<Image>(ui.transform, image);
             foreach (string text in new[] { "Supershot/ImgSs/TxtSupershotCount", "Energy/ImgE/TxtEnergyCount", "InGameUi/ScoreDisplay/Player1Name",
                 "InGameUi/ScoreDisplay/Player1Score1", "InGameUi/ScoreDisplay/Player2Name", "InGameUi/ScoreDisplay/Player2Score1",
                 "InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/TxtBack", "InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/BtnNext" })
-                Add<Text>(ui, text);
-            Add<Animation>(ui, "Supershot"); Add<Animation>(ui, "Energy"); Add<PointerClickHandler>(ui, "Energy");
-            Add<Button>(ui, "InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/BtnBack"); Add<Button>(ui, "InGameUi/PauseButton");
+                Build.Add<Text>(ui.transform, text);
+            Build.Add<Animation>(ui.transform, "Supershot"); Build.Add<Animation>(ui.transform, "Energy"); Build.Add<PointerClickHandler>(ui.transform, "Energy");
+            Build.Add<Button>(ui.transform, "InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/BtnBack"); Build.Add<Button>(ui.transform, "InGameUi/PauseButton");
             new GameObject("InGameView", typeof(Canvas), typeof(InGameView));
 
             CameraManager cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
@@ -384,7 +368,7 @@ namespace GameTests
             new GameObject("SuperShot", typeof(SuperShot));
             GameObject board = new GameObject("InformationBox");
             board.SetActive(false);
-            infoButton = board.AddComponent<InformationBoxView>().infoButton = Add<Button>(board, "InfoButton");
+            infoButton = board.AddComponent<InformationBoxView>().infoButton = Build.Add<Button>(board.transform, "InfoButton");
             board.AddComponent<InformationBoxManager>();
             board.SetActive(true);
 
@@ -392,7 +376,7 @@ namespace GameTests
             Engine.SetResource("Prefabs/Character/Player/New/Player_Medium",   // both players' body
                 new GameObject("Model", typeof(Animator), typeof(CharDataHolder), typeof(CharAnimator), typeof(PlayerAI), typeof(OpponentAI)));
             GameObject nameFrame = new GameObject("NameFrame");
-            Add<Text>(nameFrame, "Name");
+            Build.Add<Text>(nameFrame.transform, "Name");
             Engine.SetResource("Prefabs/NameFrame", nameFrame);
 
             GameObject go = new GameObject("GameplayController");

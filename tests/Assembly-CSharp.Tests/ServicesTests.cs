@@ -8,27 +8,6 @@ namespace GameTests
 {
     public class ServicesTests : GameTest
     {
-        private static Text AddText(Transform parent, string path)
-        {
-            Transform t = parent;
-            foreach (string name in path.Split('/'))
-            {
-                Transform child = t.Find(name);
-                if (child == null)
-                {
-                    child = new GameObject(name).transform;
-                    child.SetParent(t, false);
-                }
-                t = child;
-            }
-            return t.gameObject.AddComponent<Text>();
-        }
-
-        private static void Click(string button)
-        {
-            GameObject.Find("MessageBox/" + button).GetComponent<Button>().onClick.Invoke();
-        }
-
         [Fact]
         public void TextComesFromTheLanguageOfTheSettings()
         {
@@ -52,12 +31,12 @@ namespace GameTests
         {
             new GameObject("UIAudio").AddComponent<UIAudio>();
             GameObject view = new GameObject("InGameSetting");
-            AddText(view.transform, "SettingTitle/TxtGeneralSetting");
+            Build.Add<Text>(view.transform, "SettingTitle/TxtGeneralSetting");
             Text music = null;
             foreach (string setting in new[] { "Setting_Music", "Setting_Effect", "Setting_Audience" })
             {
-                AddText(view.transform, setting + "/Title");
-                Text value = AddText(view.transform, setting + "/Toggle");
+                Build.Add<Text>(view.transform, setting + "/Title");
+                Text value = Build.Add<Text>(view.transform, setting + "/Toggle");
                 if (music == null) music = value;
             }
             InGameSettingView settingView = view.AddComponent<InGameSettingView>();
@@ -101,8 +80,8 @@ namespace GameTests
             AlertMessageController.Instance.InstantiateMessageBox(AlertMessageController.MESSAGE_TYPE.CONFIRM, "Quit Game ?", "Yes", "No",
                 () => pressed.Add("yes"), () => pressed.Add("no"), true);
             Assert.Equal("No", GameObject.Find("MessageBox/NegativeButton/Text").GetComponent<Text>().text);
-            Click("NegativeButton");
-            Click("PositiveButton");
+            Build.Click("MessageBox/NegativeButton");
+            Build.Click("MessageBox/PositiveButton");
             Assert.Equal(new List<string> { "no", "yes" }, pressed);
 
             GameObject first = GameObject.Find("MessageBox");
@@ -112,7 +91,7 @@ namespace GameTests
             Assert.Equal("Requesting...", GameObject.Find("MessageBox/Message").GetComponent<Text>().text);
             Assert.Null(GameObject.Find("MessageBox/PositiveButton"));
             AlertMessageController.Instance.ModifyMessageBox(true, false, false);
-            Click("PositiveButton");
+            Build.Click("MessageBox/PositiveButton");
             Assert.Null(GameObject.Find("MessageBox"));
         }
 
@@ -126,7 +105,7 @@ namespace GameTests
             currency.BtnAction += () => deselected = true;
             Assert.Equal("Not enough JS Coin!", GameObject.Find("MessageBox/Message").GetComponent<Text>().text);
             Assert.Equal(15000, PlayerDataManager.Instance.JSCoin);
-            Click("PositiveButton");
+            Build.Click("MessageBox/PositiveButton");
             Assert.True(deselected);
             Assert.Null(GameObject.Find("MessageBox"));
 

@@ -10,23 +10,6 @@ namespace GameTests
     /// <summary>The tournament (calendar, entry, rounds, result) and the selection before a match.</summary>
     public class TournamentTests : GameTest
     {
-        // A component on the object at a path under the parent, the path made as needed.
-        static T Add<T>(GameObject parent, string path) where T : Component
-        {
-            Transform t = parent.transform;
-            foreach (string name in path.Split('/'))
-            {
-                Transform child = t.Find(name);
-                if (child == null)
-                {
-                    child = new GameObject(name).transform;
-                    child.SetParent(t, false);
-                }
-                t = child;
-            }
-            return t.gameObject.AddComponent<T>();
-        }
-
         // The scene's "UIController" with a fading panel for each name.
         static UIController UI(params string[] names)
         {
@@ -65,22 +48,22 @@ namespace GameTests
                 GameObject box = new GameObject(p);
                 foreach (string stat in new[] { "Offense", "Defense", "Accuracy" })
                 {
-                    Add<Image>(box, "StatBox/Img" + stat);
-                    Add<Text>(box, "StatBox/Txt" + stat + "Value");
+                    Build.Add<Image>(box.transform, "StatBox/Img" + stat);
+                    Build.Add<Text>(box.transform, "StatBox/Txt" + stat + "Value");
                 }
             }
             SelectionView view = scene.AddComponent<SelectionView>();
-            view.titleText = Add<Text>(scene, "Title"); view.txtNext = Add<Text>(scene, "TxtNext");
-            view.player1Name = Add<Text>(scene, "P1Name"); view.player1Country = Add<Text>(scene, "P1Country");
-            view.player2Name = Add<Text>(scene, "P2Name"); view.player2Country = Add<Text>(scene, "P2Country");
-            view.points = Add<Text>(scene, "Points"); view.stadiumCountry = Add<Text>(scene, "StadiumCountry"); view.stadiumName = Add<Text>(scene, "StadiumName");
-            view.player1SlideArea = Add<ScrollRectHandler>(scene, "P1Slide"); view.player2SlideArea = Add<ScrollRectHandler>(scene, "P2Slide");
-            view.stadiumSlideArea = Add<ScrollRectHandler>(scene, "StadiumSlide"); view.scoreSlideArea = Add<ScrollRectHandler>(scene, "ScoreSlide");
-            view.pointsPrevious = Add<Button>(scene, "PointsPrevious"); view.pointsNext = Add<Button>(scene, "PointsNext");
-            view.backButton = Add<Button>(scene, "Back"); view.nextButton = Add<Button>(scene, "Next");
-            view.player1Avatar = Add<Image>(scene, "P1Avatar").gameObject; view.player2Avatar = Add<Image>(scene, "P2Avatar").gameObject;
-            view.player1BigAvatar = Add<Image>(scene, "P1BigAvatar").gameObject; view.player2BigAvatar = Add<Image>(scene, "P2BigAvatar").gameObject;
-            view.stadiumPicture = Add<Image>(scene, "Stadium").gameObject; view.stadiumBigPicture = Add<Image>(scene, "StadiumBig").gameObject;
+            view.titleText = Build.Add<Text>(scene.transform, "Title"); view.txtNext = Build.Add<Text>(scene.transform, "TxtNext");
+            view.player1Name = Build.Add<Text>(scene.transform, "P1Name"); view.player1Country = Build.Add<Text>(scene.transform, "P1Country");
+            view.player2Name = Build.Add<Text>(scene.transform, "P2Name"); view.player2Country = Build.Add<Text>(scene.transform, "P2Country");
+            view.points = Build.Add<Text>(scene.transform, "Points"); view.stadiumCountry = Build.Add<Text>(scene.transform, "StadiumCountry"); view.stadiumName = Build.Add<Text>(scene.transform, "StadiumName");
+            view.player1SlideArea = Build.Add<ScrollRectHandler>(scene.transform, "P1Slide"); view.player2SlideArea = Build.Add<ScrollRectHandler>(scene.transform, "P2Slide");
+            view.stadiumSlideArea = Build.Add<ScrollRectHandler>(scene.transform, "StadiumSlide"); view.scoreSlideArea = Build.Add<ScrollRectHandler>(scene.transform, "ScoreSlide");
+            view.pointsPrevious = Build.Add<Button>(scene.transform, "PointsPrevious"); view.pointsNext = Build.Add<Button>(scene.transform, "PointsNext");
+            view.backButton = Build.Add<Button>(scene.transform, "Back"); view.nextButton = Build.Add<Button>(scene.transform, "Next");
+            view.player1Avatar = Build.Add<Image>(scene.transform, "P1Avatar").gameObject; view.player2Avatar = Build.Add<Image>(scene.transform, "P2Avatar").gameObject;
+            view.player1BigAvatar = Build.Add<Image>(scene.transform, "P1BigAvatar").gameObject; view.player2BigAvatar = Build.Add<Image>(scene.transform, "P2BigAvatar").gameObject;
+            view.stadiumPicture = Build.Add<Image>(scene.transform, "Stadium").gameObject; view.stadiumBigPicture = Build.Add<Image>(scene.transform, "StadiumBig").gameObject;
             view.p1Tap = new GameObject("P1Tap"); view.p2Tap = new GameObject("P2Tap"); view.stadiumTap = new GameObject("StadiumTap");
             scene.AddComponent<SelectionController>();
             Engine.Run(1f);
@@ -156,8 +139,8 @@ namespace GameTests
             GameObject model = new GameObject(path);
             if (character)
             {
-                Add<MeshRenderer>(model, "hair_G/Hair0");
-                Add<MeshRenderer>(model, "head_G/Head0");
+                Build.Add<MeshRenderer>(model.transform, "hair_G/Hair0");
+                Build.Add<MeshRenderer>(model.transform, "head_G/Head0");
                 model.AddComponent<Animator>();
                 model.AddComponent<CharDataHolder>();
                 model.AddComponent<CustomizationLoad>();
@@ -170,7 +153,7 @@ namespace GameTests
         static GameObject Prefab(string name, params string[] texts)
         {
             GameObject prefab = new GameObject(name);
-            foreach (string text in texts) Add<Text>(prefab, text);
+            foreach (string text in texts) Build.Add<Text>(prefab.transform, text);
             Engine.SetResource("Tests/" + name, prefab);
             return prefab;
         }
@@ -178,13 +161,13 @@ namespace GameTests
         // A character panel: name, country, avatar and the stat box.
         static GameObject Info(GameObject parent, string name)
         {
-            Add<Text>(parent, name + "/NameTxt");
-            Add<Text>(parent, name + "/CountryTxt");
-            Add<Image>(parent, name + "/Avatar");
+            Build.Add<Text>(parent.transform, name + "/NameTxt");
+            Build.Add<Text>(parent.transform, name + "/CountryTxt");
+            Build.Add<Image>(parent.transform, name + "/Avatar");
             foreach (string stat in new[] { "Offense", "Defense", "Accuracy" })
             {
-                Add<Image>(parent, name + "/StatBox/Img" + stat);
-                Add<Text>(parent, name + "/StatBox/Txt" + stat + "Value");
+                Build.Add<Image>(parent.transform, name + "/StatBox/Img" + stat);
+                Build.Add<Text>(parent.transform, name + "/StatBox/Txt" + stat + "Value");
             }
             return parent.transform.Find(name).gameObject;
         }
@@ -199,8 +182,8 @@ namespace GameTests
             GameObject shop = new GameObject("JSShopManager");
             foreach (string button in new[] { "EnergyDrink_Btn", "Supershot_Btn" })
             {
-                Add<Button>(shop, button);
-                Add<Text>(shop, button + "/Count_Txt");
+                Build.Add<Button>(shop.transform, button);
+                Build.Add<Text>(shop.transform, button + "/Count_Txt");
             }
             shop.AddComponent<JSShopManager>();
             new GameObject("TournamentTopLogo").AddComponent<Image>().gameObject.AddComponent<TournamentTopLogo>();
@@ -211,8 +194,8 @@ namespace GameTests
             TournamentView view = go.AddComponent<TournamentView>();
             go.AddComponent<TournamentManager>();
             go.AddComponent<TournamentModel>();
-            view.title = Add<Text>(go, "Title"); view.date = Add<Text>(go, "Date"); view.noticeTxt = Add<Text>(go, "Notice/Text");
-            view.firstDayTxt = Add<Text>(go, "Day1"); view.secondDayTxt = Add<Text>(go, "Day2"); view.thirdDayTxt = Add<Text>(go, "Day3"); view.fourthDayTxt = Add<Text>(go, "Day4");
+            view.title = Build.Add<Text>(go.transform, "Title"); view.date = Build.Add<Text>(go.transform, "Date"); view.noticeTxt = Build.Add<Text>(go.transform, "Notice/Text");
+            view.firstDayTxt = Build.Add<Text>(go.transform, "Day1"); view.secondDayTxt = Build.Add<Text>(go.transform, "Day2"); view.thirdDayTxt = Build.Add<Text>(go.transform, "Day3"); view.fourthDayTxt = Build.Add<Text>(go.transform, "Day4");
             view.notice = view.noticeTxt.transform.parent.gameObject;
             view.firstDayTrophy = new GameObject(); view.secondDayTrophy = new GameObject(); view.thirdDayTrophy = new GameObject(); view.fourthDayTrophy = new GameObject();
             view.firstDaySelect = new GameObject(); view.secondDaySelect = new GameObject(); view.thirdDaySelect = new GameObject(); view.fourthDaySelect = new GameObject();
@@ -220,18 +203,18 @@ namespace GameTests
             for (int i = 0; i < 3; i++)
             {
                 GameObject slot = new GameObject("Event" + i);
-                foreach (string text in new[] { "CountryTxt", "TypeTxt", "CostTxt" }) Add<Text>(slot, text);
+                foreach (string text in new[] { "CountryTxt", "TypeTxt", "CostTxt" }) Build.Add<Text>(slot.transform, text);
                 view.eventInfo[i] = slot.AddComponent<TournamentEventButton>();
                 view.highlightedBar[i] = new GameObject();
                 view.blocker[i] = new GameObject();
             }
-            view.nextBtn = Add<Button>(go, "Next"); view.nextText = Add<Text>(go, "Next/Text").gameObject; view.backBtn = Add<Button>(go, "Back");
+            view.nextBtn = Build.Add<Button>(go.transform, "Next"); view.nextText = Build.Add<Text>(go.transform, "Next/Text").gameObject; view.backBtn = Build.Add<Button>(go.transform, "Back");
             view.playerInfo = Info(go, "PlayerInfo"); view.opponentInfo = Info(go, "OpponentInfo"); view.stadiumInfo = Info(go, "StadiumInfo");
-            Add<Image>(go, "StadiumInfo/Picture");
-            view.imgAvatar = Add<Image>(go, "PlayerInfo/Frame/ImgAvatar").gameObject;
-            view.competitorTitle = Add<Text>(go, "CompetitorTitle"); view.competitorList = new GameObject("Competitors");
+            Build.Add<Image>(go.transform, "StadiumInfo/Picture");
+            view.imgAvatar = Build.Add<Image>(go.transform, "PlayerInfo/Frame/ImgAvatar").gameObject;
+            view.competitorTitle = Build.Add<Text>(go.transform, "CompetitorTitle"); view.competitorList = new GameObject("Competitors");
             view.competitorPanelPrefab = Prefab("Competitor", "NameTxt", "CountryTxt");
-            Add<Image>(view.competitorPanelPrefab, "Avatar");
+            Build.Add<Image>(view.competitorPanelPrefab.transform, "Avatar");
             view.rankingList = new GameObject("Ranking");
             view.rankingListPrefab = Prefab("Row", "RankTxt", "PlayerTxt", "PointTxt");
             view.rankingListPrefab.AddComponent<TournamentRanking>().highlightPrefab = Prefab("Highlight");
@@ -385,11 +368,11 @@ namespace GameTests
             ResultManager result = go.AddComponent<ResultManager>();
             result.stadium = new GameObject("Stadium"); result.player1 = new GameObject("Player1"); result.player2 = new GameObject("Player2");
             for (int i = 0; i < 4; i++) result.trophy[i] = new GameObject("Trophy" + i);
-            result.titleTxt = Add<Text>(go, "Title"); result.earnedReward = Add<Text>(go, "Earned");
-            result.coinText = Add<Text>(go, "Coin"); result.goldText = Add<Text>(go, "Gold"); result.jsPoint = new GameObject("JSPoint");
-            result.rewardChar = Add<Image>(go, "RewardChar"); result.rewardCharTxt = Add<Text>(go, "RewardCharTxt");
-            result.rewardDoubleChar = Add<Image>(go, "RewardDoubleChar"); result.rewardDoubleCharTxt = Add<Text>(go, "RewardDoubleCharTxt");
-            result.rewardBtn = Add<Button>(go, "RewardBtn"); result.rewardBtnTxt = Add<Text>(go, "RewardBtn/Text");
+            result.titleTxt = Build.Add<Text>(go.transform, "Title"); result.earnedReward = Build.Add<Text>(go.transform, "Earned");
+            result.coinText = Build.Add<Text>(go.transform, "Coin"); result.goldText = Build.Add<Text>(go.transform, "Gold"); result.jsPoint = new GameObject("JSPoint");
+            result.rewardChar = Build.Add<Image>(go.transform, "RewardChar"); result.rewardCharTxt = Build.Add<Text>(go.transform, "RewardCharTxt");
+            result.rewardDoubleChar = Build.Add<Image>(go.transform, "RewardDoubleChar"); result.rewardDoubleCharTxt = Build.Add<Text>(go.transform, "RewardDoubleCharTxt");
+            result.rewardBtn = Build.Add<Button>(go.transform, "RewardBtn"); result.rewardBtnTxt = Build.Add<Text>(go.transform, "RewardBtn/Text");
             result.blackOutPlane = go.AddComponent<CanvasGroup>();
             go.SetActive(true);
             return result;
