@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,11 +26,12 @@ namespace GameTests
         }
 
         /// <summary>A new start of the game: a reset world, and the save store read again, as in
-        /// a new process.</summary>
+        /// a new process (no scene load under way).</summary>
         private static void Start()
         {
             Engine.Reset();
             SaveManager.LoadKey();
+            typeof(SceneManager).GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         }
 
         protected void Relaunch()

@@ -18,13 +18,6 @@ namespace GameTests
         MainMenuView view;
         Text[] labels;
 
-        // SceneManager keeps its loading flag in a static, which outlives a test that left a load
-        // unfinished; a new process starts with it false.
-        public MainMenuTests()
-        {
-            SceneManager.GetInstance().SetIsLoading(false);
-        }
-
         static GameObject Child(GameObject parent, string name, params System.Type[] components)
         {
             GameObject child = new GameObject(name, components);

@@ -34,7 +34,6 @@ namespace GameTests
         protected void BuildScene(GameDifficulty difficulty = GameDifficulty.NORMAL, Type controllerType = null)
         {
             UnityEngine.Random.InitState(7);
-            SceneManager.GetInstance().SetIsLoading(false);   // as the loading scene leaves it
             DataManager.Instance.GetGameData().MGameDifficulty = difficulty;
             Make("UIController", typeof(UIController));
             Make("Supershot", typeof(Animation));

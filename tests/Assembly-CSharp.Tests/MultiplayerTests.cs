@@ -85,7 +85,6 @@ namespace GameTests
         {
             Engine.SetResource("Data/Multiplayer/Server", new TextAsset("127.0.0.1:" + server.Port));
             TipBoxData.Instance.MultiplayerLocal = TipBoxData.Instance.MultiplayerOnline = 1;
-            SceneManager.GetInstance().SetIsLoading(false);   // as a finished load leaves it
             Engine.SceneLoaded += name => { if (name == "MultiplayerLobby") BuildLobby(); };
         }
 

@@ -126,7 +126,6 @@ namespace GameTests
         [Fact]
         public void AFirstLaunchTapStartsTheTutorialMatch()
         {
-            SceneManager.GetInstance().SetIsLoading(false);
             new GameObject("UIAudio").AddComponent<UIAudio>();
             new GameObject("FlareGroup");
             new GameObject("FlareCamera");
