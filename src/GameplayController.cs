@@ -595,6 +595,17 @@ public class GameplayController : MonoBehaviour
             opponentHolder.SuperShot.Increment(10);
         }
 
+        GiveTurnToPlayer();
+
+        if (tutorialController != null && tutorialController.GetTutorialType() < (int)TutorialController.TutorialType.WINSMASH)
+            NextTutorial();
+    }
+
+    /// <summary>
+    /// The rival's shot is on its way: the user is to return it, its landing point marked.
+    /// </summary>
+    protected void GiveTurnToPlayer()
+    {
         currentTargetPosition = ballScript.GetTargetPosition();
         currentMovementType = ballScript.GetCurrentMovementType();
         currentSender = currentOpponent;
@@ -603,9 +614,6 @@ public class GameplayController : MonoBehaviour
         marker.transform.position = new Vector3(currentTargetPosition.x, .01f, currentTargetPosition.z);
         playerAI.SetTurn(true);
         opponentAI.SetTurn(false);
-
-        if (tutorialController != null && tutorialController.GetTutorialType() < (int)TutorialController.TutorialType.WINSMASH)
-            NextTutorial();
     }
 
     public virtual void OnSwipeComplete()

@@ -219,14 +219,7 @@ public class MultiplayerGameplayController : GameplayController
         ballScript.EnableNetCollision = bool.Parse(otherShot[2]);
         isAlreadyServe = true;
 
-        currentTargetPosition = ballScript.GetTargetPosition();
-        currentMovementType = ballScript.GetCurrentMovementType();
-        currentSender = currentOpponent;
-        currentHitter = PlayerType.PLAYER;
-
-        marker.transform.position = new Vector3(currentTargetPosition.x, .01f, currentTargetPosition.z);
-        playerAI.SetTurn(true);
-        opponentAI.SetTurn(false);
+        GiveTurnToPlayer();
     }
 
     /// <summary>
