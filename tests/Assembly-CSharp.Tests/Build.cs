@@ -41,6 +41,17 @@ namespace GameTests
             root.SetActive(true);
         }
 
+        /// <summary>The tip box prefab (Prefabs/Tip/TipBox) with its texts and its UIController.</summary>
+        public static void TipBoxPrefab()
+        {
+            GameObject tip = new GameObject("TipBox");
+            tip.SetActive(false);
+            Add<Text>(tip.transform, "TipHeaderText");
+            Add<Text>(tip.transform, "TipContentText");
+            Add<UIController>(tip.transform, "TipBoxUIController");
+            Prefab("Prefabs/Tip/TipBox", tip);
+        }
+
         /// <summary>A UIController whose panels are listed before it wakes, as a scene holds it.</summary>
         public static UIController Controller(string name, params TempUISystem[] entries)
         {

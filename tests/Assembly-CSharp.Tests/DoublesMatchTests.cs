@@ -63,14 +63,7 @@ namespace GameTests
             GameData.PlayerData winner = DataManager.Instance.WinnerType == PlayerType.PLAYER ? data.player : data.opponent;
             GameData.PlayerData loser = DataManager.Instance.WinnerType == PlayerType.PLAYER ? data.opponent : data.player;
             Assert.Equal(new[] { 2, data.CurrentGameCount }, new[] { winner.WinningCount, winner.WinningCount + loser.WinningCount });
-            int points = 0;
-            for (int g = 0; g < data.CurrentGameCount; g++)
-            {
-                int high = Math.Max(data.player.Score[g], data.opponent.Score[g]), low = Math.Min(data.player.Score[g], data.opponent.Score[g]);
-                Assert.True(high >= 11 && (high - low >= 2 || high == 30), high + "-" + low);
-                points += high + low;
-            }
-            Assert.Equal(points, serves);
+            Assert.Equal(PointsPlayed(data), serves);
             // The doubles controller's own listeners are gone with the match.
             Assert.Null(partner.OnBallHit);
             Assert.Null(partner.OnBallServe);

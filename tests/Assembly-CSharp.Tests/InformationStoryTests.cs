@@ -24,13 +24,7 @@ namespace GameTests
             Assert.Equal(1, TipBoxData.Instance.Training);
 
             // A built prefab in place of Prefabs/Tip/TipBox: the first visit fills it, later ones do not.
-            GameObject prefab = new GameObject("TipBox");
-            prefab.SetActive(false);
-            Build.Add<Text>(prefab.transform, "TipHeaderText");
-            Build.Add<Text>(prefab.transform, "TipContentText");
-            Build.Add<UIController>(prefab.transform, "TipBoxUIController");
-            Engine.SetResource("Prefabs/Tip/TipBox", prefab);
-            prefab.SetActive(true);
+            Build.TipBoxPrefab();
 
             TipBoxManager.Instance.ShowTipBox(SceneState.TRAINING);
             Assert.Null(GameObject.Find("TipBox"));

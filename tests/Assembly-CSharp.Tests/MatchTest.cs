@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Xunit;
 using UnityEngine.UI;
 using Swipe = InputController.SwipeType;
 
@@ -134,6 +135,19 @@ namespace GameTests
             bool isNew = ball.IsMoving && ball.GetTargetPosition() != lastTarget;
             lastTarget = ball.GetTargetPosition();
             return isNew;
+        }
+
+        // The points of the games played, each game's score checked as one a game can end on.
+        protected static int PointsPlayed(GameData data)
+        {
+            int points = 0;
+            for (int game = 0; game < data.CurrentGameCount; game++)
+            {
+                int high = Math.Max(data.player.Score[game], data.opponent.Score[game]), low = Math.Min(data.player.Score[game], data.opponent.Score[game]);
+                Assert.True(high >= 11 && (high - low >= 2 || high == 30), high + "-" + low);
+                points += high + low;
+            }
+            return points;
         }
 
         protected static CharDataHolder Holder(string name)

@@ -38,14 +38,7 @@ namespace GameTests
             Assert.Equal(2, winner.WinningCount);
             Assert.True(loser.WinningCount < 2);
             Assert.Equal(winner.WinningCount + loser.WinningCount, data.CurrentGameCount);
-            int points = 0;
-            for (int game = 0; game < data.CurrentGameCount; game++)
-            {
-                int high = Math.Max(data.player.Score[game], data.opponent.Score[game]), low = Math.Min(data.player.Score[game], data.opponent.Score[game]);
-                Assert.True(high >= 11 && (high - low >= 2 || high == 30), high + "-" + low);
-                points += high + low;
-            }
-            Assert.Equal(points, serves);
+            Assert.Equal(PointsPlayed(data), serves);
             Assert.Equal(11, data.WinningScore);
             Assert.True(data.player.stat.RallyCount > 1 && data.player.stat.SmashAttempt > 0);
             Assert.Equal(data.player.stat.SmashAttempt, DataManager.Instance.DailyAchievementData.SmashCount);

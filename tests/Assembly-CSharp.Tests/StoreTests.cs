@@ -186,12 +186,7 @@ namespace GameTests
             GameObject panel = new GameObject("JSPlus", typeof(CanvasGroup));
             UIController controller = Build.Controller("UIController",
                 new TempUISystem("JS Plus", panel.AddComponent<UISystem>(), TransitionType.FADE, LeanTweenType.notUsed));
-            GameObject tip = new GameObject("TipBox");
-            tip.SetActive(false);
-            Build.Add<Text>(tip.transform, "TipHeaderText");
-            Build.Add<Text>(tip.transform, "TipContentText");
-            Build.Add<UIController>(tip.transform, "TipBoxUIController");
-            Build.Prefab("Prefabs/Tip/TipBox", tip);
+            Build.TipBoxPrefab();
             GameObject shop = new GameObject("JSShopManager");
             foreach (string item in new[] { "EnergyDrink_Btn", "Supershot_Btn" })
             {
