@@ -46,7 +46,8 @@ public class MainMenuManager : MonoBehaviour
     private UIAudio uiAudio;
 
     /// <summary>
-    /// Lets the top banner slide in only once, whichever reposition method runs first.
+    /// Lets the top banner slide in only once, whichever reposition method runs first. Going back
+    /// to a section's menu clears it, so the banner a sub-page hid comes back.
     /// </summary>
     private bool isBannerIn = false;
     /// <summary>
@@ -57,7 +58,8 @@ public class MainMenuManager : MonoBehaviour
     
     /// <summary>
     /// Values 0 to 4 are sub-page indices passed to the view, and -1 means the section's own menu.
-    /// Values 100 and up start a match and load a scene instead of opening a panel.
+    /// Values 100 and up start a match, or enter the locker room or the tournament, and load a
+    /// scene instead of opening a panel.
     /// </summary>
     public enum MainMenuPlaySub
     {
@@ -70,7 +72,9 @@ public class MainMenuManager : MonoBehaviour
         SINGLE = 100,
         DOUBLE = 101,
         MULTIPLAYERLAN = 102,
-        MULTIPLAYERONLINE = 103
+        MULTIPLAYERONLINE = 103,
+        ENTERLOCKERROOM = 104,
+        ENTERTOURNAMENT = 105
     }
 
     /// <summary>
@@ -427,6 +431,7 @@ public class MainMenuManager : MonoBehaviour
             case MainMenuPlaySub.PLAYMENU:
                 // Going back closes the sub-page that was open, which is why previousPlaySub is
                 // kept.
+                isBannerIn = false;
                 mainMenuView.ActivePlaySub(false, (int)previousPlaySub);
                 break;
             case MainMenuPlaySub.SINGLE:
@@ -436,6 +441,8 @@ public class MainMenuManager : MonoBehaviour
             // SINGLE (100) closes EXHIBITION, and RePosUI then saves (PLAY, EXHIBITION) so that
             // panel reopens after the match.
             case MainMenuPlaySub.MULTIPLAYERONLINE:
+            case MainMenuPlaySub.ENTERLOCKERROOM:
+            case MainMenuPlaySub.ENTERTOURNAMENT:
                 mainMenuView.ActiveTopBanner(false, 0.1f);
                 mainMenuView.ActivePlaySub(false, (int)previousPlaySub);
                 break;
@@ -516,6 +523,14 @@ public class MainMenuManager : MonoBehaviour
                 DataManager.Instance.SetCurrentState((int)mainMenuSub, (int)previousPlaySub);
 				SceneManager.GetInstance().LoadLevel((int)Scene.MULTIPLAYER, false);
                 break;
+            case MainMenuPlaySub.ENTERLOCKERROOM:
+                DataManager.Instance.SetCurrentState((int)mainMenuSub, (int)previousPlaySub);
+                SceneManager.GetInstance().LoadLevel((int)Scene.LOCKERROOM, false);
+                break;
+            case MainMenuPlaySub.ENTERTOURNAMENT:
+                DataManager.Instance.SetCurrentState((int)mainMenuSub, (int)previousPlaySub);
+                SceneManager.GetInstance().LoadLevel((int)Scene.TOURNAMENT, false);
+                break;
             default:
                 Debug.Log("Invalid input value...");
                 break;
@@ -581,6 +596,7 @@ public class MainMenuManager : MonoBehaviour
                 break;
             case HomeMenuSub.HOMEMENU:
                 // Going back closes the home sub-page that was open before.
+                isBannerIn = false;
                 mainMenuView.ActiveHomeSub(false, (int)previousHomeSub);
                 break;
             case HomeMenuSub.SINGLE:

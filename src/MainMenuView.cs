@@ -40,7 +40,8 @@ public class MainMenuView : MonoBehaviour
     }
 
     /// <summary>
-    /// Bound to the match buttons (MainMenuPlaySub SINGLE to MULTIPLAYERONLINE).
+    /// Bound to the match buttons and the locker room and tournament pages' buttons (MainMenuPlaySub
+    /// SINGLE to ENTERTOURNAMENT).
     /// </summary>
     public void OnPlaySubButtonClicked(int _value)
     {

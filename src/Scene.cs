@@ -6,5 +6,7 @@ public enum Scene
     SELECTCHARACTER = 3,
     SINGLEPLAYER = 5,
     MULTIPLAYER = 7,
+    TOURNAMENT = 9,
+    LOCKERROOM = 10,
     STORY = 12
 }

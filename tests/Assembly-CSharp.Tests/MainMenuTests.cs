@@ -47,7 +47,7 @@ namespace GameTests
             ui.SetActive(false);
             UIController controller = ui.AddComponent<UIController>();
             panels.Clear();
-            foreach (string name in new[] { "StartPageIconOut", "HomeMenu", "PlayMenu", "HomeMenuBar", "PlayMenuBar", "PlayExhibition", "PlayLockerRoom" })
+            foreach (string name in new[] { "StartPageIconOut", "HomeMenu", "PlayMenu", "HomeMenuBar", "PlayMenuBar", "PlayExhibition", "PlayTournament", "PlayLockerRoom", "PlayHowToPlay" })
             {
                 GameObject go = new GameObject(name);
                 go.transform.position = new Vector3(Shown, 360, 0);
@@ -162,9 +162,50 @@ namespace GameTests
             Assert.Equal(Shown, X("PlayMenuBar"));
             Assert.True(view.enableClick);
 
+            Transform banner = CurrencySystemController.Instance.CurrencySystemManager().transform;
+            manager.OnButtonPlaySubClicked(4);   // how to play covers the top banner
+            Engine.Run(1.1f);
+            Assert.Equal(200f, banner.localPosition.y);
+            manager.OnButtonPlaySubClicked(-1);
+            Engine.Run(1.1f);
+            Assert.Equal(0f, banner.localPosition.y);
+
             manager.OnButtonPlaySubClicked(2);   // the tournament waits for a first locker room visit
             Engine.Run(0.75f);
             Assert.True(X("PlayLockerRoom") < Shown);
+        }
+
+        [Fact]
+        public void TheLockerRoomPageEntersTheLockerRoomAndAfterAVisitTheTournamentPageEntersTheTournament()
+        {
+            OpenMenu();
+            manager.OnButtonClicked(1);
+            Engine.Run(1.1f);
+            manager.OnButtonPlaySubClicked(2);   // opens the locker room page: never visited
+            Engine.Run(1.1f);
+            view.OnPlaySubButtonClicked(104);
+            Engine.Run(0.55f);
+            Assert.Equal(Hidden, X("PlayLockerRoom"));
+            Assert.Equal("LockerRoom", SceneManager.GetInstance().GetNextLevel());
+
+            Engine.SceneLoaded = name =>
+            {
+                if (name == "MainMenu") BuildMenu();
+            };
+            LoadScene("LockerRoom");
+            LoadScene("MainMenu");   // back from the locker room: its page opens again
+            Engine.Run(1.1f);
+            Assert.Equal(Shown, X("PlayLockerRoom"));
+            manager.OnButtonPlaySubClicked(-1);
+            Engine.Run(1.1f);
+            manager.OnButtonPlaySubClicked(2);
+            Engine.Run(1.1f);
+            Assert.Equal(Shown, X("PlayTournament"));
+            view.OnPlaySubButtonClicked(105);
+            Engine.Run(0.55f);
+            Assert.Equal("TournamentScene", SceneManager.GetInstance().GetNextLevel());
+            Assert.Equal(1, DataManager.Instance.GetMainState());
+            Assert.Equal(2, DataManager.Instance.GetSubState());
         }
 
         [Fact]
