@@ -158,12 +158,13 @@ public class GameplayController : MonoBehaviour
     }
 
     /// <summary>
-    /// A preset character's model, or the user's own by body size outside exhibitions.
+    /// A preset character's model, or by body size the user's own character (id 0) and, outside
+    /// exhibitions, whoever plays the user's side.
     /// </summary>
     GameObject LoadModel(PlayerType _type)
     {
         CharacterData data = DataManager.Instance.GetCharacterData(_type);
-        if (_type == PlayerType.PLAYER && DataManager.Instance.GetCurrentGameMode() != GameMode.EXHIBITION)
+        if (_type == PlayerType.PLAYER && (data.ID == 0 || DataManager.Instance.GetCurrentGameMode() != GameMode.EXHIBITION))
             return resourceLoader.LoadCharacter(bodySizeModels[data.BodySize - 1]);
 
         return resourceLoader.LoadAI(data.FileName);

@@ -77,13 +77,14 @@ namespace GameTests
             board.SetActive(true);
 
             Engine.SetResource("Prefabs/Stadiums/Stadium_01", new GameObject("Stadium"));
-            DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.PLAYER, id = 3 });
+            if (DataManager.Instance.GetCurrentGameType() != GameType.TUTORIAL)   // a tutorial plays the user's own character
+                DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.PLAYER, id = 3 });
             DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.AI, id = 5 });
             DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.COPLAYER, id = 4 });
             DataManager.Instance.OnSaveSelectedCharacter(new SelectedCharacter { playerType = PlayerType.COAI, id = 6 });
             if (DataManager.Instance.GetCurrentGameType() == GameType.DOUBLE) Make("DoubleFormationController", typeof(DoubleFormationController));
-            foreach (string model in new[] { "AI_03", "AI_04", "AI_05", "AI_06" })
-                Engine.SetResource("Prefabs/Character/AI/New/" + model,
+            foreach (string model in new[] { "AI/New/AI_03", "AI/New/AI_04", "AI/New/AI_05", "AI/New/AI_06", "Player/New/Player_Medium" })
+                Engine.SetResource("Prefabs/Character/" + model,
                     new GameObject("Model", typeof(Animator), typeof(CharDataHolder), typeof(CharAnimator), typeof(PlayerAI), typeof(OpponentAI)));
             GameObject nameFrame = new GameObject("NameFrame");
             Engine.SetResource("Prefabs/NameFrame", nameFrame);

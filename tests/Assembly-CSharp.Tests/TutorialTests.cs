@@ -124,7 +124,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void AFirstLaunchTapStartsTheTutorialMatch()
+        public void AFirstLaunchTapStartsTheTutorialMatchWithTheUsersOwnCharacter()
         {
             new GameObject("UIAudio").AddComponent<UIAudio>();
             new GameObject("FlareGroup");
@@ -139,6 +139,11 @@ namespace GameTests
             Assert.Equal(GameType.TUTORIAL, DataManager.Instance.GetCurrentGameType());
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "LoadingScene", 0.1f));
             Assert.Equal("InGameScene", SceneManager.GetInstance().GetNextLevel());
+
+            Engine.SceneLoaded = name => BuildTutorial();   // no character was ever saved
+            LoadScene("InGameScene");
+            WaitForText(0);
+            Assert.Equal(0, DataManager.Instance.GetCharacterData(PlayerType.PLAYER).ID);
         }
     }
 }
