@@ -18,7 +18,7 @@ public class InGameSettingView : MonoBehaviour {
 	private GameObject settingEffect;
 	private GameObject settingAudience;
 
-	private List<SETTING_TYPE> settingList;
+	protected List<SETTING_TYPE> settingList;
 	void Start () {
 		InitSettingView ();
 		SetSettingData ();
@@ -43,7 +43,7 @@ public class InGameSettingView : MonoBehaviour {
 		txtSettingAudience.text = LanguageManager.Instance.GetText("VOL_AUD");
 	}
 
-	private void SetSettingData () {
+	protected virtual void SetSettingData () {
 		
 		settingList = new List<SETTING_TYPE> ();
         settingList.Add(SETTING_TYPE.VOL_BGM);
@@ -83,7 +83,7 @@ public class InGameSettingView : MonoBehaviour {
         SettingManager.Instance.UpdateSetting(data.GetID());
 	}
 
-	public void UpdateSettingView (List<SettingData> _settingList) {
+	public virtual void UpdateSettingView (List<SettingData> _settingList) {
 		for (int i = 0; i < _settingList.Count; i++) {
 			SETTING_TYPE myType = SettingController.GetSettingTypeByID (_settingList[i].GetID());
 			switch (myType) {

@@ -280,5 +280,30 @@ namespace GameTests
             menuButton.onClick.Invoke();
             Assert.Equal(new[] { "MainMenu", "1" }, new[] { SceneManager.GetInstance().GetNextLevel(), Time.timeScale.ToString() });
         }
+
+        [Fact]
+        public void TheMenusCameraRowSavesTheCameraPresetThatTheNextMatchTakes()
+        {
+            LoadScene("MainMenu");
+            new GameObject("UIAudio").AddComponent<UIAudio>();
+            GameObject panel = new GameObject("SettingMenu");
+            Build.Add<Text>(panel.transform, "SettingTitle/TxtGeneralSetting");
+            foreach (string row in new[] { "Setting_Music", "Setting_Effect", "Setting_Audience", "Setting_Camera" })
+            {
+                Build.Add<Text>(panel.transform, row + "/Title");
+                Build.Add<Text>(panel.transform, row + "/Toggle");
+            }
+            SettingMenuView view = panel.AddComponent<SettingMenuView>();
+            Build.Add<Button>(panel.transform, "Setting_Camera/BtnNext").onClick.AddListener(() => view.IncreaseChange(3));
+            Engine.Step();
+            Assert.Equal(new[] { "Camera", "High" }, new[] { Build.Text("SettingMenu/Setting_Camera/Title"), Build.Text("SettingMenu/Setting_Camera/Toggle") });
+
+            Build.Click("SettingMenu/Setting_Camera/BtnNext");
+            Assert.Equal("Low", Build.Text("SettingMenu/Setting_Camera/Toggle"));
+            Relaunch();
+            BuildScene();
+            Engine.Step();
+            Assert.Equal(2, GameObject.Find("CameraManager").GetComponent<CameraManager>().camType);
+        }
     }
 }
