@@ -137,6 +137,8 @@ public partial class PlayerDataManager : MonoBehaviour
         accountData.lastLoginTime = currentLoginTime;
         if (isValidDateTime)
         {
+            //keep the time counted toward the next energy point, as of the new logout time
+            accountData.lastEnergyTime -= DateTimeController.GetCurrentTime() - accountData.lastLogoutTime;
             accountData.lastLogoutTime = DateTimeController.GetCurrentTime();
         }
         else

@@ -137,5 +137,20 @@ namespace GameTests
             Assert.False(PlayerDataManager.Instance.IsValidDateTime);
             Assert.Equal(72, CurrencySystemController.Instance.CurrencySystemManager().GetCurrentEnergy());
         }
+
+        [Fact]
+        public void TheTimeCountedTowardTheNextEnergyPointIsKeptAcrossACloseAndAnOpen()
+        {
+            Assert.True(CurrencySystemController.Instance.CurrencySystemManager().MinusEnergy(40));   // 60, the next point in 5 minutes
+            for (int open = 0; open < 2; open++)   // closed 3 minutes, opened without a point, closed 3 more
+            {
+                Application.Quit();
+                PlayerDataManager.Instance.accountData.lastLogoutTime -= TimeSpan.FromMinutes(3);
+                PlayerDataManager.Instance.SaveAccountData();
+                Relaunch();
+                Assert.Equal(60 + open, CurrencySystemController.Instance.CurrencySystemManager().GetCurrentEnergy());
+            }
+            Assert.InRange(PlayerDataManager.Instance.RemainingEnergyTime.TotalMinutes, 3.9, 4.1);
+        }
     }
 }
