@@ -775,7 +775,7 @@ public class GameplayController : MonoBehaviour
     {
         rallyShotCount++;
         GameData data = DataManager.Instance.GetGameData();
-        if (currentSender == PlayerType.PLAYER)
+        if (currentSender == PlayerType.PLAYER || currentSender == PlayerType.COPLAYER)
             CountShot(ref data.player.stat);
         else
             CountShot(ref data.opponent.stat);

@@ -115,6 +115,25 @@ namespace GameTests
             Assert.True(bonuses.Count > 1);
         }
 
+        [Fact]
+        public void ThePartnersShotsCountForTheUsersSide()
+        {
+            BuildDoubles();
+            int[] smashes = new int[2];   // the user's side, the rivals'
+            int partnerSmashes = 0;
+            foreach (string name in Names)
+                Holder(name).CharAnimator.OnBallHit += () =>
+                {
+                    Ball.MovementType type = ball.GetCurrentMovementType();
+                    if (type != Ball.MovementType.Smash && type != Ball.MovementType.BackSmash) return;
+                    smashes[IsUserSide(name) ? 0 : 1]++;
+                    if (name == "CoPlayer") partnerSmashes++;
+                };
+            Assert.True(Play(() => partnerSmashes > 1, i => Flick(AllSwipes[i % 4], i % 3 - 1), 300f));
+            GameData data = DataManager.Instance.GetGameData();
+            Assert.Equal(smashes, new[] { data.player.stat.SmashAttempt, data.opponent.stat.SmashAttempt });
+        }
+
         [Theory]
         [InlineData(GameType.SINGLE)]
         [InlineData(GameType.DOUBLE)]
