@@ -333,6 +333,7 @@ public class LockerRoomManager : MonoBehaviour {
         characterModel.SetActive(true);
         characterModel.transform.position = gameShopPos;
         characterModel.transform.eulerAngles = gameShopRotation;
+        lockerRoomView.ShowHeader(true);
         gameShopManager.EnterGameShop();
 		TipBoxManager.Instance.ShowTipBox(SceneState.JSSHOP);
     }

@@ -216,6 +216,7 @@ namespace GameTests
             Room room = WalkIn();
             Station(room, 4);
             Assert.True(room.ui.CheckIsActive("GameShop"));
+            Assert.True(room.ui.CheckIsActive("Header"));   // with its back button
             Station(room, 5);
             Assert.False(room.ui.CheckIsActive("GameShop"));
             Station(room, 1);
