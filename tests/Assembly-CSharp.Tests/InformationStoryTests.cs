@@ -256,7 +256,8 @@ namespace GameTests
         [Fact]
         public void TheStoryGoesToLevel3BeforeAMatchAnd9AfterIt()
         {
-            foreach (StoryState state in new[] { StoryState.PREMATCH, StoryState.WIN })
+            // The state is the character's: WIN when it beat the user, LOSE when the user beat it.
+            foreach (StoryState state in new[] { StoryState.PREMATCH, StoryState.WIN, StoryState.LOSE })
             {
                 Relaunch();
                 TournamentDataManager.GetInstance().SetOpponentList(new List<int> { 26, 1 });
@@ -275,7 +276,8 @@ namespace GameTests
                 Assert.Equal(character.FullName, view.characterName.text);
                 Engine.Run(1.1f);
                 manager.OnScreenClick();   // the first tap finishes the line
-                string line = LanguageManager.Instance.GetText(state == StoryState.PREMATCH ? character.dialogPreMatch : character.dialogWin);
+                string line = state == StoryState.PREMATCH ? LanguageManager.Instance.GetText(character.dialogPreMatch)
+                    : state == StoryState.WIN ? "Come back when you are ready for me." : "Not bad at all. You earned this one.";
                 Assert.Equal(line, view.dialogText.text);
                 Assert.True(view.continueTxt.gameObject.activeSelf);
                 manager.OnScreenClick();   // the next fades out and leaves
