@@ -323,7 +323,7 @@ public class CameraManager : MonoBehaviour
 				// set above.
 				closeUpCam1.transform.position = AnimationAdjustment.instance.ConvertPositionOffset(cc_CamPos_1, target.transform);
 				closeUpCam2.transform.position = AnimationAdjustment.instance.ConvertPositionOffset(cc_CamPos_2, target.transform);
-				tempCamPos_3 = AnimationAdjustment.instance.ConvertPositionOffset(tempCamPos_3, target.transform);
+				tempCamPos_3 = AnimationAdjustment.instance.ConvertPositionOffset(cc_CamPos_3, target.transform);
 				closeUpCam6.transform.position = AnimationAdjustment.instance.ConvertPositionOffset(cc_CamPos_6, target.transform);
 				closeUpCam7.transform.position = AnimationAdjustment.instance.ConvertPositionOffset(cc_CamPos_7, target.transform);
 			}
@@ -830,6 +830,7 @@ public class CameraManager : MonoBehaviour
 	public void HideSupershotCam()
 	{
 		StopCoroutine("StartSuperShotCam");
+		StopCoroutine("SS_CamScene");
 		isSuperShot = false;
 		supershotCamera.SetActive(false);
 		ToggleMainCamera(true);
@@ -934,9 +935,10 @@ public class CameraManager : MonoBehaviour
 
 	public void OnBurst(int type)
 	{
-		// Stops a fade-in already running before starting again, so two fade-ins never add at
-		// once.
+		// Stops a fade-in or fade-out already running before starting again, so two fades never
+		// change the values at once.
 		StopCoroutine("VigInEffect");
+		StopCoroutine("VigOutEffect");
 		StartCoroutine("VigInEffect", type);
 	}
 

@@ -44,7 +44,8 @@ public class FpsDisplay : MonoBehaviour {
 	}
 
 	public float SetFixedIncrementValue(float v) {
-		// Scales a step to a 60 fps baseline: at 30 fps, v = 2 gives 4.
-		return 60f/fps * v;
+		// Scales a step to a 60 fps baseline: at 30 fps, v = 2 gives 4. Before the first
+		// measurement the step is taken at the baseline.
+		return (fps == 0) ? v : 60f/fps * v;
 	}
 }

@@ -19,7 +19,7 @@ public class MouseFollower : MonoBehaviour
 
 	private void Update()
 	{
-		countdownTimer -= 0.01f;
+		countdownTimer -= Time.deltaTime;
 		if (countdownTimer <= 0)
 		{	
 			Destroy(gameObject);

@@ -55,7 +55,7 @@ public class SpiralEffect : MonoBehaviour {
 		for(int i = 0; i < NumberOfArms; i++)
 		{
 			//Add 360/NumberOfarms * i (for loop counter) to achieve full circle position, convert to radian			
-			float angle = 360/NumberOfArms * i * (Mathf.PI / 180);
+			float angle = 360f/NumberOfArms * i * (Mathf.PI / 180);
 
 			Vector3 newPos = new Vector3(transform.position.x + Mathf.Sin (angle) * offsetFromCenter, 
 										 transform.position.y + Mathf.Cos (angle) * offsetFromCenter, 

@@ -259,6 +259,25 @@ namespace GameTests
         }
 
         [Fact]
+        public void TheCloseUpCameraSitsBesideItsTargetAndALensBurstRunsToItsFullValues()
+        {
+            BuildScene();
+            Engine.Step();
+            CameraManager cameras = CameraManager.instance;
+            cameras.OnBurst(1);   // before the first frame-rate measurement
+            Assert.True(Play(() => serveIndicator.activeSelf));
+            Assert.Equal(3f, GameObject.Find("GameCamera").GetComponent<Vignetting>().intensity, 3);
+
+            // The user on the far side, as a multiplayer guest, and camera 3 on a target on the near side.
+            GameObject.Find("Player").transform.position = new Vector3(0, 0, 5);
+            GameObject target = new GameObject("Target");
+            target.transform.position = new Vector3(1, 0, -5);
+            cameras.StartCoroutine(cameras.PlayCloseUpCam(target, 3));
+            Engine.Step();
+            Assert.Equal(target.transform.position + new Vector3(1.528381f, 1.00104f, -0.9487381f), GameObject.Find("Cam3").transform.position);
+        }
+
+        [Fact]
         public void ThePauseMenuStopsTheMatchUntilItsBackButtonAndCanLeaveForTheMenu()
         {
             BuildScene();
