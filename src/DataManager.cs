@@ -317,7 +317,7 @@ public class DataManager : MonoBehaviour
     {
         characterDataList.Sort(delegate(CharacterData x, CharacterData y)
         {
-            if (x.IsUnlocked && y.IsUnlocked)
+            if (x.IsUnlocked == y.IsUnlocked)
             {
                 return (x.ID.CompareTo(y.ID));
             }
@@ -334,7 +334,7 @@ public class DataManager : MonoBehaviour
     {
         stadiumDataList.Sort(delegate(StadiumData x, StadiumData y)
         {
-            if (x.IsUnlocked && y.IsUnlocked)
+            if (x.IsUnlocked == y.IsUnlocked)
             {
                 return (x.StadiumID.CompareTo(y.StadiumID));
             }

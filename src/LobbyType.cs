@@ -3,8 +3,5 @@
 
 public enum LobbyType : byte 
 { 
-    /// <summary>
-    /// Starting at 1 leaves a zero byte matching neither lobby type.
-    /// </summary>
-    Default = 1, SqlLobby = 2
+    Default = 0, SqlLobby = 2
 };

@@ -383,7 +383,7 @@ public partial class PlayerDataManager : MonoBehaviour
                     gameplayData.TotalSeconds += _value;
                     TimeSpan ts = TimeSpan.FromSeconds(gameplayData.TotalSeconds);
 
-                    gameplayData.totalPlayedTime = string.Format("{0:00}:{1:00}:{2:00}", ts.Hours, ts.Minutes, ts.Seconds);
+                    gameplayData.totalPlayedTime = string.Format("{0:00}:{1:00}:{2:00}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
                     break;
                 }
             case 2: //obtaining highest smash speed, integer value
@@ -431,7 +431,7 @@ public partial class PlayerDataManager : MonoBehaviour
         set
         {
             //detect if input value exceeded the 'increment' allowance
-            if (value > maxReloadJSGold)
+            if (value - accountData.jsGold > maxReloadJSGold)
             {
                 Debug.Log("Invalid JSGold increment amount ...");
                 return;
@@ -472,7 +472,7 @@ public partial class PlayerDataManager : MonoBehaviour
         set
         {
             //detect if input value exceeded the 'increment' allowance
-            if (value > maxReloadJSCoin)
+            if (value - accountData.jsCoin > maxReloadJSCoin)
             {
                 Debug.Log("Invalid JSCoin increment amount ...");
                 return;

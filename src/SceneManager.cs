@@ -58,7 +58,6 @@ public class SceneManager : MonoBehaviour
 
     public void SetAllSceneCount(Dictionary<string, int> _sceneCount)
     {
-        sceneCount.Clear();
         sceneCount = new Dictionary<string, int>(_sceneCount);
     }
 
@@ -204,7 +203,7 @@ public class SceneManager : MonoBehaviour
 
     public void BackToPrevious()
     {
-        StartLoading(false);
+        BackToPrevious(false);
     }
 
     public void BackToPrevious(bool _stopAudio)
@@ -226,7 +225,7 @@ public class SceneManager : MonoBehaviour
 
     public void InSceneLoadingStart()
     {
-        GameObject prefab = new GameObject();
+        GameObject prefab = null;
         prefab = (GameObject)Resources.Load("Textures/Loading");
         if (prefab == null)
             Debug.LogError("No loading is running");

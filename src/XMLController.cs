@@ -1,7 +1,7 @@
 /*
  * Turns XML text into objects with XmlSerializer and writes objects back as XML under the
- * streaming assets folder. Both loaders hand text to LoadXML; the streaming-assets path passes it
- * through the shared resultText field that LoadTextFromWWW fills.
+ * streaming assets folder. Both loaders hand text to LoadXML; the streaming-assets path runs
+ * LoadTextFromWWW to its end and passes the text through the shared resultText field it fills.
  */
 using System;
 using System.Xml;
@@ -29,7 +29,9 @@ public class XMLController : MonoBehaviour
     public static T LoadByStreamingAsset<T>(string _path)
     {
         string path = Path.Combine(Application.streamingAssetsPath, _path);
-        StaticCoroutine.DoCoroutine(LoadTextFromWWW(path));
+        // The text is read at once, so the loader is run to its end here, download included.
+        IEnumerator loading = LoadTextFromWWW(path);
+        while (loading.MoveNext()) { }
 
         T result = LoadXML<T>(resultText);
         
@@ -42,7 +44,7 @@ public class XMLController : MonoBehaviour
         if (_path.Contains("://"))
         {
             WWW www = new WWW(_path);
-            yield return www.text;
+            while (!www.isDone) yield return null;
             resultText = www.text;
         }
         else

@@ -56,6 +56,6 @@ public class XMLLoader
             Debug.Log("Key: " + item.Key + " Value : " + item.Value);
         }
 
-        return null;
+        return _dictToReturn;
     }
 }

@@ -45,16 +45,18 @@ namespace GameTests
             player.OnJSCoinValueChanged += coins.Add;
             player.OnConditionValueChanged += energy.Add;
 
-            player.JSCoin = 100000;
-            Assert.Equal(15000, player.JSCoin);
+            player.JSCoin = 100000;   // a total over the cap is cut to it
+            Assert.Equal(99999, player.JSCoin);
             player.JSCoin = -50;
+            Assert.Equal(0, player.JSCoin);
+            player.JSCoin = 100000;   // more than the reload allowance at once is refused
             Assert.Equal(0, player.JSCoin);
             player.JSCoin = 99999;
             player.Energy = 150;
             Assert.Equal(100, player.Energy);
             player.Energy = -3;
 
-            Assert.Equal(new List<int> { 0, 99999 }, coins);
+            Assert.Equal(new List<int> { 99999, 0, 99999 }, coins);
             Assert.Equal(new List<int> { 100, 0 }, energy);
             Relaunch();
             Assert.Equal(99999, PlayerDataManager.Instance.JSCoin);
@@ -104,6 +106,8 @@ namespace GameTests
             Assert.Equal(2, SceneManager.GetInstance().GetSceneCount("LockerRoom"));
             Assert.Equal(1, SceneManager.GetInstance().GetSceneCount("MainMenu"));
             Assert.Equal("MainMenu", SceneManager.GetInstance().GetPreviousLevel());
+            SceneManager.GetInstance().BackToPrevious();
+            Assert.Equal("MainMenu", SceneManager.GetInstance().GetNextLevel());
 
             // The counts are saved on the next load.
             LoadScene("MainMenu");

@@ -14,6 +14,7 @@ namespace GameTests
             Assert.Equal("TAP TO START", LanguageManager.Instance.GetText("tap_to_start"));
             Assert.Equal("Medium", LanguageManager.Instance.GetText("Medium"));
             Assert.Equal("no_such_key", LanguageManager.Instance.GetText("no_such_key"));
+            Assert.Equal("TAP TO START", XMLLoader.Load("XML/lang", "Language")["tap_to_start"]);
 
             SettingData language = SettingManager.Instance.GetSettingDataByType(SETTING_TYPE.LANGUAGE);
             language.ChangeValue(true);

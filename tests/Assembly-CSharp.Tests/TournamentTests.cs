@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -108,6 +109,10 @@ namespace GameTests
             SelectionView view = SelectionScene();
             Assert.True(view.OnEnableInput);
             Assert.Equal(DataManager.Instance.GetCharacterDataById(6).FullName, view.player1Name.text);   // the unlocked ones first, by ID
+            List<CharacterData> characters = DataManager.Instance.GetIDUnlockedSortedCharacterDataList();   // then the locked ones, by ID
+            List<StadiumData> stadiums = DataManager.Instance.GetIDUnlockedSortedStadiumDataList();
+            Assert.Equal(characters.OrderBy(c => !c.IsUnlocked).ThenBy(c => c.ID), characters);
+            Assert.Equal(stadiums.OrderBy(s => !s.IsUnlocked).ThenBy(s => s.StadiumID), stadiums);
 
             Swipe(view.player1SlideArea, -100);
             Swipe(view.stadiumSlideArea, -100);
