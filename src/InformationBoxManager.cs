@@ -86,7 +86,7 @@ public class InformationBoxManager : MonoBehaviour {
         if(informationState == InfoState.POSTPREGAME)
             return;
 
-        CharacterData charData = ScriptableObject.CreateInstance<CharacterData>();
+        CharacterData charData = null;
         GameObject playerBoard = null;
         
         if (DataManager.Instance.GetCurrentGameType() == GameType.SINGLE)
@@ -314,6 +314,8 @@ public class InformationBoxManager : MonoBehaviour {
     public IEnumerator ScrollingContent()
     {
         bool buttonSkip = false;
+        // A tap made before this content, as on the info button, would skip it.
+        isTapped = false;
         
         switch (informationState)
         {

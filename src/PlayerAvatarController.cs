@@ -70,10 +70,10 @@ public class PlayerAvatarController : MonoBehaviour {
 		yield return StartCoroutine("LoadingIndication");
 
 		yield return new WaitForEndOfFrame();
-		RenderTexture rt = new RenderTexture(1024, 768, 24);
 		
 		// Without a targetCamera nothing is captured and OnCaptureComplete is never raised.
 		if(targetCamera != null) {
+			RenderTexture rt = new RenderTexture(1024, 768, 24);
 			targetCamera.enabled = true;
 			targetCamera.targetTexture = rt;
 			screenshotTex = new Texture2D(1024, 768, TextureFormat.RGB24, false);

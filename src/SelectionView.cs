@@ -388,7 +388,7 @@ public class SelectionView : MonoBehaviour {
 	
 	public void ActiveTitlePanel(bool _control) {
 		
-		if(onEnable) {
+		if(_control) {
 			uiController.ActivateUI(true, "Title");   
 		} else {
 			uiController.ActivateUI(false, "Title");

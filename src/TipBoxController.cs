@@ -13,7 +13,8 @@ public class TipBoxController : MonoBehaviour
 
 	void Start()
 	{
-		tipBoxUiController = GameObject.Find("TipBoxUIController").GetComponent<UIController>();
+		GameObject tipBoxUiControllerObject = GameObject.Find("TipBoxUIController");
+		if(tipBoxUiControllerObject != null) tipBoxUiController = tipBoxUiControllerObject.GetComponent<UIController>();
 		tipBoxObject = GameObject.Find("TipBox");
 		uiAudio = GameObject.Find("UIAudio").GetComponent<UIAudio>();;
 	}
@@ -29,7 +30,7 @@ public class TipBoxController : MonoBehaviour
 
 			tipBoxUiController.ActivateUI(false, "TipBox");
 
-			tipBoxUiController.OnCompleteTransition += DestroyTipBox;
+			tipBoxUiController.AddOnCompleteTransition(DestroyTipBox);
 		}
 		else
 		{

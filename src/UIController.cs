@@ -158,6 +158,7 @@ public class UIController : MonoBehaviour {
 					{
 						item.uiSystem.transitionType = item.transitionType;
 						item.uiSystem.movementType = item.movementType;
+						item.uiSystem.isCustom = item.isCustom;
 						item.uiSystem.transitionSlideIn = item.transitionSlideIn;
 						item.uiSystem.transitionSlideOut = item.transitionSlideOut;
 						item.uiSystem.popDirection = item.popDirection;
@@ -176,6 +177,7 @@ public class UIController : MonoBehaviour {
 						{
 							item.uiSystems[i].transitionType = item.transitionType;
 							item.uiSystems[i].movementType = item.movementType;
+							item.uiSystems[i].isCustom = item.isCustom;
 							item.uiSystems[i].transitionSlideIn = item.transitionSlideIn;
 							item.uiSystems[i].transitionSlideOut = item.transitionSlideOut;
 							item.uiSystems[i].popDirection = item.popDirection;
@@ -493,7 +495,7 @@ public class UIController : MonoBehaviour {
 					if(item.uiSystem.CheckIsTweening())
 					{
 						result = false;
-						break;
+						return result;
 					}
 					else
 						result = true;
@@ -509,7 +511,7 @@ public class UIController : MonoBehaviour {
 						if(item.uiSystems[i].CheckIsTweening())
 						{
 							result = false;
-							break;
+							return result;
 						}
 						else
 							result = true;
@@ -536,7 +538,7 @@ public class UIController : MonoBehaviour {
 							if(item.uiSystem.CheckIsTweening())
 							{
 								result = false;
-								break;
+								return result;
 							}
 							else
 								result = true;
@@ -552,7 +554,7 @@ public class UIController : MonoBehaviour {
 								if(item.uiSystems[i].CheckIsTweening())
 								{
 									result = false;
-									break;
+									return result;
 								}
 								else
 									result = true;

@@ -136,7 +136,7 @@ public class UIManager : MonoBehaviour {
 		{
 			uiController.OnStartingTransitionCounter();
 			OnCompleteTransition += ()=> {OnTransitionOutFinish(_go);};
-			LeanTween.value(_go.gameObject, SetAlpha, 1, 0, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnUpdateParam(_go).setOnComplete(OnComplete);
+			LeanTween.value(_go.gameObject, SetAlpha, 1, 0, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnUpdateParam(_go).setOnComplete(OnCompleteTransition + OnComplete);
 			OnCompleteTransition = null;
 		}
 		else
@@ -174,7 +174,7 @@ public class UIManager : MonoBehaviour {
 		{
 			uiController.OnStartingTransitionCounter();
 			OnCompleteTransition += ()=> {OnTransitionOutFinish(_go);};
-			LeanTween.scale(_go.gameObject, popOutVal, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnComplete(OnComplete);
+			LeanTween.scale(_go.gameObject, popOutVal, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnComplete(OnCompleteTransition + OnComplete);
 			OnCompleteTransition = null;
 		}
 		else
@@ -208,7 +208,7 @@ public class UIManager : MonoBehaviour {
 		}
 		else
 		{
-			LeanTween.rotateAround(_go.gameObject, Vector3.up , 359, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnComplete(OnComplete);	
+			LeanTween.rotateAround(_go.gameObject, Vector3.up , 359, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime);	
 		}
 	}
 	void OnTransitionOutFinish(UISystem _go)

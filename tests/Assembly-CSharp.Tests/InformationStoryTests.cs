@@ -41,6 +41,12 @@ namespace GameTests
             TipBoxData.Instance.JSShop = 0;
             PlayerDataManager.Instance.LoadTipData();
             Assert.Equal(1, TipBoxData.Instance.JSShop);
+
+            new GameObject("UIAudio").AddComponent<UIAudio>();   // a box with no TipBoxUIController closes at once on OK
+            TipBoxController ok = new GameObject("TipBox").AddComponent<TipBoxController>();
+            Engine.Step();
+            ok.OnClickOkButton();
+            Assert.Null(GameObject.Find("TipBox"));
         }
 
         // The popup as the menu scene holds it: every object DailyAchievementView finds, and its UIController.

@@ -113,6 +113,11 @@ namespace GameTests
             List<StadiumData> stadiums = DataManager.Instance.GetIDUnlockedSortedStadiumDataList();
             Assert.Equal(characters.OrderBy(c => !c.IsUnlocked).ThenBy(c => c.ID), characters);
             Assert.Equal(stadiums.OrderBy(s => !s.IsUnlocked).ThenBy(s => s.StadiumID), stadiums);
+            view.ActiveTitlePanel(false);
+            Engine.Run(1f);
+            Assert.False(GameObject.Find("UIController").GetComponent<UIController>().CheckIsActive("Title"));
+            view.ActiveTitlePanel(true);
+            Engine.Run(1f);
 
             Swipe(view.player1SlideArea, -100);
             Swipe(view.stadiumSlideArea, -100);

@@ -35,7 +35,8 @@ namespace GameTests
             TempUISystem entry = new TempUISystem("PlayMenu", panel, TransitionType.SLIDE, LeanTweenType.easeOutQuad);
             entry.SetSlide(SlideInDirection.LEFT, SlideOutDirection.RIGHT);
             List<int> completions = new List<int>();
-            UIController controller = Controller("UIController", completions, entry);
+            TempUISystem other = new TempUISystem("Other", Panel("Other", Vector3.zero), TransitionType.FADE, LeanTweenType.notUsed);
+            UIController controller = Controller("UIController", completions, entry, other);
 
             controller.ActivateUI(true, "PlayMenu");
             Assert.Equal(new Vector3(640 - Screen.width, 360, 0), panel.transform.position);
@@ -43,7 +44,9 @@ namespace GameTests
 
             Engine.Run(0.25f);   // half of the 0.5 s of speed 6; easeOutQuad has gone 3/4 of the way
             Assert.Equal(640 - Screen.width / 4f, panel.transform.position.x, 2);
-            controller.ActivateUI(false, "PlayMenu");   // dropped: the panel is still tweening
+            controller.ActivateUI(false, "PlayMenu");   // dropped: the panel is still tweening, though a later one is idle
+            controller.ActivateUI(false, "PlayMenu", "Other");
+            controller.ActivateUI(false);
             Assert.Empty(completions);
 
             Engine.Run(0.3f);
@@ -57,6 +60,10 @@ namespace GameTests
             Assert.Equal(new Vector3(640 + Screen.width, 360, 0), panel.transform.position);
             Assert.False(controller.CheckIsActive("PlayMenu"));
             Assert.Equal(new List<int> { 1, 1 }, completions);
+
+            entry.SetIsCustom(true, new Vector2(100, 50));   // the toggle starts the slide from the custom place
+            controller.ActivateUI();
+            Assert.Equal(new Vector3(100, 50, 0), panel.transform.position);
         }
 
         [Fact]
@@ -90,6 +97,17 @@ namespace GameTests
             Assert.Equal(new List<int> { 1 }, tipCompletions);
             Assert.Equal(new List<int> { 2, 1 }, menuCompletions);
             Assert.Equal(0, menu.CheckTotalTweening());
+
+            stats.SetSlide(SlideInDirection.NONE, SlideOutDirection.TOP);   // a fade-out ends at the outside place
+            menu.ActivateUI(false, "Stats");
+            Engine.Run(1f);
+            Assert.Equal(new Vector3(300, 360 + Screen.height, 0), left.transform.position);
+            tipEntry.transitionType = TransitionType.FLIP;   // an individual flip is not counted nor completed
+            tipEntry.isIndividual = true;
+            tipController.ActivateUI(false, "TipBox");
+            Engine.Run(1f);
+            Assert.Equal(new List<int> { 1 }, tipCompletions);
+            Assert.Equal(0, tipController.CheckTotalTweening());
         }
     }
 }
