@@ -23,7 +23,7 @@ public class Indication : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		indicationObj = (RectTransform) transform.Find("Finger").GetComponent<RectTransform>();//immediately contents the animation we need to move
+		indicationObj = transform.Find("Finger").GetComponent<RectTransform>();//immediately contents the animation we need to move
 		startFrom = indicationObj.eulerAngles;
 	}
 

@@ -38,7 +38,7 @@ public static class MyMath {
 	}
 
 	public static float Distance2D(float x1, float y1, float x2, float y2) {
-		return Mathf.Sqrt((float)(Mathf.Pow((x1 - x2), 2)) + Mathf.Pow((y1 - y2), 2));
+		return Mathf.Sqrt(Mathf.Pow((x1 - x2), 2) + Mathf.Pow((y1 - y2), 2));
 	}
 
 	public static float DistanceOnSameHeight(Vector3 position1, Vector3 position2) {
