@@ -300,15 +300,12 @@ public class CameraManager : MonoBehaviour
 			closeUpCam1.transform.position = AnimationAdjustment.instance.ConvertPositionOffset(cc_CamPos_1, cc_Player.transform);
 			closeUpCam2.transform.position = AnimationAdjustment.instance.ConvertPositionOffset(cc_CamPos_2, cc_Player.transform);
 
-			Vector3 tempSplitCamPos = cc_SplitCam_Offset;
-			tempSplitCamPos = AnimationAdjustment.instance.ConvertPositionOffset(tempSplitCamPos, cc_Player.transform);
+			Vector3 tempSplitCamPos = AnimationAdjustment.instance.ConvertPositionOffset(cc_SplitCam_Offset, cc_Player.transform);
 			closeUpCamSplit1.transform.position = cc_Player.transform.position + tempSplitCamPos;
-			tempSplitCamPos = cc_SplitCam_Offset;
-			tempSplitCamPos = AnimationAdjustment.instance.ConvertPositionOffset(tempSplitCamPos, cc_Opponent.transform);
+			tempSplitCamPos = AnimationAdjustment.instance.ConvertPositionOffset(cc_SplitCam_Offset, cc_Opponent.transform);
 			closeUpCamSplit2.transform.position = cc_Opponent.transform.position + tempSplitCamPos;
 
-			tempCamPos_3 = cc_CamPos_3;
-			tempCamPos_3 = AnimationAdjustment.instance.ConvertPositionOffset(tempCamPos_3, cc_Player.transform);
+			tempCamPos_3 = AnimationAdjustment.instance.ConvertPositionOffset(cc_CamPos_3, cc_Player.transform);
 			
 			// Cameras 4 and 5 sit at the fixed point cc_CamPos_4 and only turn to follow in the
 			// per-frame update.
@@ -485,8 +482,7 @@ public class CameraManager : MonoBehaviour
 
 		IEnumerator SS_CamScene(GameObject target)
 		{
-			initPosForSS = ss_CamPos_2;
-			initPosForSS = AnimationAdjustment.instance.ConvertPositionOffset(initPosForSS, target.transform);
+			initPosForSS = AnimationAdjustment.instance.ConvertPositionOffset(ss_CamPos_2, target.transform);
 
 			// The converted offset is added to the target's world position, so each cut is
 			// relative to where the target stands now.
@@ -497,16 +493,14 @@ public class CameraManager : MonoBehaviour
 
 			yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.5f));
 
-			initPosForSS = ss_CamPos_1;
-			initPosForSS = AnimationAdjustment.instance.ConvertPositionOffset(initPosForSS, target.transform);
+			initPosForSS = AnimationAdjustment.instance.ConvertPositionOffset(ss_CamPos_1, target.transform);
 
 			supershotCamera.transform.position = initPosForSS + target.transform.position;
 			ssCamMs = 1;
 
 			yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.5f));
 
-			initPosForSS = ss_CamPos_3;
-			initPosForSS = AnimationAdjustment.instance.ConvertPositionOffset(initPosForSS, target.transform);
+			initPosForSS = AnimationAdjustment.instance.ConvertPositionOffset(ss_CamPos_3, target.transform);
 
 			supershotCamera.transform.position = initPosForSS + target.transform.position;
 			ssCamMs = 0;
@@ -845,8 +839,7 @@ public class CameraManager : MonoBehaviour
 		cc_Player = playerCharacter;
 		cc_Opponent = opponentCharacter;
 
-		Vector3 tempLookAtPoint_1 = new Vector3(playerCharacter.transform.position.x, cc_CamPos_1.y, playerCharacter.transform.position.z);
-		ccLookCenterPoint_player = tempLookAtPoint_1;
+		ccLookCenterPoint_player = new Vector3(playerCharacter.transform.position.x, cc_CamPos_1.y, playerCharacter.transform.position.z);
 	}
 
 	/// <summary>

@@ -100,9 +100,7 @@ public class OpponentAI : MonoBehaviour
 
         GameType gameType = DataManager.Instance.GetCurrentGameType();
         float depth = isShort ? 2.4f : (gameType == GameType.DOUBLE ? 5.6f : 6.2f);
-        Vector3 target = new Vector3((_side == ServeSide.LEFT ? 1f : -1f) * Random.Range(0.4f, 1.8f), 0f, -sign * depth);
-
-        targetPosition = target;
+        targetPosition = new Vector3((_side == ServeSide.LEFT ? 1f : -1f) * Random.Range(0.4f, 1.8f), 0f, -sign * depth);
         HitShuttlecock();
     }
 

@@ -15,9 +15,7 @@ public class TestTime : MonoBehaviour
 	{
 		System.DateTime currentTime = DateTimeController.GetCurrentTime();
 		System.DateTime currentUTCTime = DateTimeController.GetCurrentUTCTime();
-		List<System.DateTime> weekList = new List<DateTime>();
-
-		weekList = DateTimeController.GetWeekListFromNow();
+		List<System.DateTime> weekList = DateTimeController.GetWeekListFromNow();
 
 		Debug.Log("Date Now : " + currentTime);
 		Debug.Log("Date UTC : " + currentUTCTime);
