@@ -49,7 +49,7 @@ public class CinematicsGameplayController : GameplayController{
                 opponent = Instantiate(_charModel,AIData.poSpawnPos,Quaternion.identity) as GameObject;
                 opponent.name = "CiOpponent";
                 opponentHolder = opponent.GetComponent(typeof(CharDataHolder)) as CharDataHolder; 
-                opponentHolder.Init(PlayerType.AI,_charData,areaCheckerHandler,1,true);
+                opponentHolder.Init(PlayerType.AI,_charData,areaCheckerHandler,positiveSign,true);
                 opponentAnimator = opponentHolder.CharAnimator;
                 opponentAI = opponentHolder.OpponentAIController;
                 opponentAI.SetRotation(positiveSign);

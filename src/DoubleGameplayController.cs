@@ -258,13 +258,13 @@ public class DoubleGameplayController : GameplayController
     {
         if( _score % 2 == 0 )
         {
-            servingSide = ( ServeSide )( currentStarter == PlayerType.COPLAYER ? 1 : 0 );
+            servingSide = ( currentStarter == PlayerType.COPLAYER ? ServeSide.RIGHT : ServeSide.LEFT );
             areaCheckerHandler.TriggerColliderOnOff( true, "ServiceRight" );
             areaCheckerHandler.SetCurrentServiceBounds( "ServiceRight" );
         }
         else
         {
-            servingSide = ( ServeSide )( currentStarter == PlayerType.COPLAYER ? 0 : 1 );
+            servingSide = ( currentStarter == PlayerType.COPLAYER ? ServeSide.LEFT : ServeSide.RIGHT );
             areaCheckerHandler.TriggerColliderOnOff( true, "ServiceLeft" );
             areaCheckerHandler.SetCurrentServiceBounds( "ServiceLeft" );
         }
