@@ -149,13 +149,13 @@ public class DataManager : MonoBehaviour
     #region AAA
 
     //Character Data
-    private CharacterDataController characterData;
-    private PlayerCharacterDataController playerData;
+    private CharacterDataController characterDataController;
+    private PlayerCharacterDataController playerDataController;
     private GameDataController gameDataController;
     private List<CharacterData> characterDataList;
 
     //Stadium Data
-    private StadiumDataController stadiumData;
+    private StadiumDataController stadiumDataController;
     private List<StadiumData> stadiumDataList;
 
     //Game Data
@@ -246,13 +246,13 @@ public class DataManager : MonoBehaviour
 
     public void LoadAllPresetCharacter()
     {
-        if (characterData == null)
+        if (characterDataController == null)
         {
-            characterData = new CharacterDataController();
+            characterDataController = new CharacterDataController();
         }
 
-        characterData.LoadAllCharacterData();
-        characterDataList = new List<CharacterData>(characterData.GetCharacterDataList());
+        characterDataController.LoadAllCharacterData();
+        characterDataList = new List<CharacterData>(characterDataController.GetCharacterDataList());
 
         if (characterDataList.Count == 0)
         {
@@ -263,18 +263,18 @@ public class DataManager : MonoBehaviour
             Debug.Log("CharacterSelection : " + characterDataList.Count + " character loaded into selection list !!!");
         }
 
-        characterData.ClearLoadedData();
+        characterDataController.ClearLoadedData();
     }
 
     public void LoadAllStadium()
     {
-        if (stadiumData == null)
+        if (stadiumDataController == null)
         {
-            stadiumData = new StadiumDataController();
+            stadiumDataController = new StadiumDataController();
         }
 
-        stadiumData.LoadAllStadiumData();
-        stadiumDataList = new List<StadiumData>(stadiumData.GetStadiumDataList());
+        stadiumDataController.LoadAllStadiumData();
+        stadiumDataList = new List<StadiumData>(stadiumDataController.GetStadiumDataList());
 
         if (stadiumDataList.Count == 0)
         {
@@ -418,28 +418,28 @@ public class DataManager : MonoBehaviour
 
     public void SetBothPlayerData(string _p1, string _p2)
     {
-        playerData = new PlayerCharacterDataController();
+        playerDataController = new PlayerCharacterDataController();
         player1Data = ScriptableObject.CreateInstance<CharacterData>();
         player2Data = ScriptableObject.CreateInstance<CharacterData>();
-        playerData.SetAllData(_p1, player1Data);
-        playerData.SetAllData(_p2, player2Data);
+        playerDataController.SetAllData(_p1, player1Data);
+        playerDataController.SetAllData(_p2, player2Data);
     }
 
     public void SetPlayerData(PlayerType _type, string _p)
     {
-        playerData = new PlayerCharacterDataController();
+        playerDataController = new PlayerCharacterDataController();
 
         switch (_type)
         {
             case PlayerType.PLAYER:
                 player1Data = ScriptableObject.CreateInstance<CharacterData>();
-                playerData.SetAllData(_p, player1Data);
-                player1Data = playerData.GetCharacterData();
+                playerDataController.SetAllData(_p, player1Data);
+                player1Data = playerDataController.GetCharacterData();
                 break;
             case PlayerType.PLAYER2:
                 player2Data = ScriptableObject.CreateInstance<CharacterData>();
-                playerData.SetAllData(_p, player2Data);
-                player2Data = playerData.GetCharacterData();
+                playerDataController.SetAllData(_p, player2Data);
+                player2Data = playerDataController.GetCharacterData();
                 break;
         }
     }

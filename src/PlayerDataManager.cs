@@ -929,9 +929,9 @@ public partial class PlayerDataManager : MonoBehaviour
 
     //sorting daily achievement data by value
     //static function for sorting by value
-    static Comparison<int> ya = (x, y) => { return x.CompareTo(y); };
+    static Comparison<int> ascendingOrder = (x, y) => { return x.CompareTo(y); };
     //static function for sorting by value reversely
-    static Comparison<int> yb = (x, y) => { return y.CompareTo(x); };
+    static Comparison<int> descendingOrder = (x, y) => { return y.CompareTo(x); };
 
     public void LoadDailyAchievements()
     {

@@ -160,7 +160,7 @@ public class SceneManager : MonoBehaviour
     /// <param name="_stopAudio">If set to <c>true</c> stop audio.</param>
     public void LoadLevel(int _sceneID, bool _stopAudio)
     {
-        nextLevel = GetSceneID(_sceneID);
+        nextLevel = GetSceneName(_sceneID);
         previousLevel = Application.loadedLevelName;
         StartLoading(_stopAudio);
     }
@@ -172,7 +172,7 @@ public class SceneManager : MonoBehaviour
 
     public void LoadLevel_Fast(int _sceneID, bool _stopAudio)
     {
-        nextLevel = GetSceneID(_sceneID);
+        nextLevel = GetSceneName(_sceneID);
         previousLevel = Application.loadedLevelName;
         StartLoading_Fast(_stopAudio);
     }
@@ -256,7 +256,7 @@ public class SceneManager : MonoBehaviour
         Destroy(loading);
     }
 
-    private string GetSceneID(int _sceneID)
+    private string GetSceneName(int _sceneID)
     {
         string retVal = string.Empty;
 
