@@ -47,7 +47,7 @@ namespace UnityEngine
 
         internal static object Create(Type type, GameObject owner)
         {
-            Component c = (Component)FormatterCreate(type);
+            Component c = (Component)CreateUninitialized(type);
             c.gameObject = owner;
             ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (ctor != null) ctor.Invoke(c, null);
@@ -56,7 +56,7 @@ namespace UnityEngine
 
         // Unity sets gameObject before the script's constructor and field initialisers run, so
         // the object is made without a constructor, given its owner, then constructed.
-        private static object FormatterCreate(Type type)
+        private static object CreateUninitialized(Type type)
         {
             return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
