@@ -36,7 +36,7 @@ public class LoadingController : MonoBehaviour
     {
         if (DataManager.Instance.JumpSmashVersion == JumpSmashVersion.TALVIRIO)
         {
-            logoImage.sprite = Resources.Load<Sprite>("ExtraPack/Talvirio/Loading/logo") as Sprite;
+            logoImage.sprite = Resources.Load<Sprite>("ExtraPack/Talvirio/Loading/logo");
             logoImage.SetNativeSize();
         }
         else
@@ -145,7 +145,7 @@ public class LoadingController : MonoBehaviour
     {
         int intRnd = RandomNumber(_value);
         intRnd %= _value;
-        return loadingImage[intRnd] as Sprite;
+        return loadingImage[intRnd];
     }
 
     int RandomNumber(int _value)

@@ -396,7 +396,7 @@ namespace UnityEngine
                     }
                 }
             }
-            return go != null ? (Object)clone : map[comp];
+            return go != null ? clone : map[comp];
         }
 
         private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
