@@ -59,7 +59,7 @@ public partial class PlayerDataManager
         public string GetBasicAcountData()
         {
             //store user data
-            string acStatData = this.userName + "|" +
+            return this.userName + "|" +
                 this.jsCoin.ToString() + "|" +
                 this.jsGold.ToString() + "|" +
                 this.energy.ToString() + "|" +
@@ -77,8 +77,6 @@ public partial class PlayerDataManager
                 this.remainingTime.ToString() + "|" +
                 this.totalTime.ToString() + "|" +
                 this.trainingLastStarted.ToString();
-
-            return acStatData;
         }
     }
 }

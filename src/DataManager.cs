@@ -579,10 +579,7 @@ public class DataManager : MonoBehaviour
 
     public void OnSaveSelectedCharacter(SelectedCharacter _sel)
     {
-        int tempId = _sel.id;
-        CharacterData _characterData = ScriptableObject.CreateInstance<CharacterData>();
-
-        _characterData = GetCharacterDataById(tempId);
+        CharacterData _characterData = GetCharacterDataById(_sel.id);
 
         switch (_sel.playerType)
         {

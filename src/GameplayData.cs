@@ -39,7 +39,7 @@ public partial class PlayerDataManager
         public string GetAllData()
         {
             //totalWin | totalLose | gamePlayed | winRate | ranking | totalPlayedTime | totalSeconds | smashSpeed | rallyCount | netShot | smashAttempt
-            string data = this.totalWin.ToString() + "|" +
+            return this.totalWin.ToString() + "|" +
                     this.totalLose.ToString() + "|" +
                     this.totalGamePlayed.ToString() + "|" +
                     this.winRate.ToString() + "|" +
@@ -51,8 +51,6 @@ public partial class PlayerDataManager
                     this.RallyCount.ToString() + "|" +
                     this.NetShot.ToString() + "|" +
                     this.SmashAttempt.ToString() + "|";
-
-            return data;
         }
     }
 }

@@ -72,10 +72,8 @@ public class LoadingController : MonoBehaviour
 
     float CalculateLoadingBarX(float _ratio)
     {
-        float sum = loadingBarEndX - loadingBarX;
         float currentX = totalLoadingBarLength * _ratio;
-        float newX = loadingBarX + currentX;
-        return newX;
+        return loadingBarX + currentX;
     }
 
     IEnumerator FirstLoad()

@@ -1294,9 +1294,7 @@ public partial class PlayerDataManager : MonoBehaviour
 
     public void SaveDailyAchievementDetailData()
     {
-        string dailyAchievementDetailString = string.Empty;
-
-        dailyAchievementDetailString = loadFirstTimeDailyAchievement.ToString() + "|" + completeDailyAchievement.ToString() + "|" + dailyAchievementDateTime.ToString();
+        string dailyAchievementDetailString = loadFirstTimeDailyAchievement.ToString() + "|" + completeDailyAchievement.ToString() + "|" + dailyAchievementDateTime.ToString();
 
         //Debug daily achievement detail data
         Debug.Log("Daily Achievement Detail Data: " + dailyAchievementDetailString);

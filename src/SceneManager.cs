@@ -225,11 +225,10 @@ public class SceneManager : MonoBehaviour
 
     public void InSceneLoadingStart()
     {
-        GameObject prefab = null;
-        prefab = (GameObject)Resources.Load("Textures/Loading");
+        GameObject prefab = (GameObject)Resources.Load("Textures/Loading");
         if (prefab == null)
             Debug.LogError("No loading is running");
-        GameObject loading = Instantiate(prefab, new Vector3(0.5f, 0.5f, 0), Quaternion.identity) as GameObject;
+        Instantiate(prefab, new Vector3(0.5f, 0.5f, 0), Quaternion.identity);
         StartCoroutine(StartWaiting());
     }
     IEnumerator StartWaiting()

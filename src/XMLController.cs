@@ -21,9 +21,7 @@ public class XMLController : MonoBehaviour
     {
         // A missing or non-text resource makes the cast yield null, so reading _xml.text throws.
         TextAsset _xml = Resources.Load(_path) as TextAsset;
-        T result = LoadXML<T>(_xml.text);
-
-        return result;
+        return LoadXML<T>(_xml.text);
     }
 
     public static T LoadByStreamingAsset<T>(string _path)
@@ -33,9 +31,7 @@ public class XMLController : MonoBehaviour
         IEnumerator loading = LoadTextFromWWW(path);
         while (loading.MoveNext()) { }
 
-        T result = LoadXML<T>(resultText);
-        
-        return result;
+        return LoadXML<T>(resultText);
     }
 
     static IEnumerator LoadTextFromWWW(string _path)
