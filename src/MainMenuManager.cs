@@ -135,7 +135,7 @@ public class MainMenuManager : MonoBehaviour
 
         // The offset is the glowing bar's starting x minus one slot width. For example, with the
         // bar at x = -300 and a menu bar 900 wide, the slot is 300 and the offset is -600.
-        menuBarSnappingOffset = (float)(mainMenuView.glowingObject.GetComponent<RectTransform>()).transform.localPosition.x - ((mainMenuView.mainMenubar.GetComponent<RectTransform>().rect.width / maxPages));
+        menuBarSnappingOffset = (mainMenuView.glowingObject.GetComponent<RectTransform>()).transform.localPosition.x - ((mainMenuView.mainMenubar.GetComponent<RectTransform>().rect.width / maxPages));
         mainMenuGrid = 0;
 
         // Each reposition event maps to the second step of one click path: play sub-pages,
