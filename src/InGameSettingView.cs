@@ -55,8 +55,7 @@ public class InGameSettingView : MonoBehaviour {
         SettingManager.Instance.AddSettingUpdateHandler(UpdateSettingView);
        
 
-		List<SettingData> data = new List<SettingData> ();
-		data = SettingManager.Instance.GetSettingList();
+		List<SettingData> data = SettingManager.Instance.GetSettingList();
        UpdateSettingView(data);
 	}
 

@@ -494,8 +494,7 @@ public class UIController : MonoBehaviour {
 				{
 					if(item.uiSystem.CheckIsTweening())
 					{
-						result = false;
-						return result;
+						return false;
 					}
 					else
 						result = true;
@@ -510,8 +509,7 @@ public class UIController : MonoBehaviour {
 					{
 						if(item.uiSystems[i].CheckIsTweening())
 						{
-							result = false;
-							return result;
+							return false;
 						}
 						else
 							result = true;
@@ -537,8 +535,7 @@ public class UIController : MonoBehaviour {
 						{
 							if(item.uiSystem.CheckIsTweening())
 							{
-								result = false;
-								return result;
+								return false;
 							}
 							else
 								result = true;
@@ -553,8 +550,7 @@ public class UIController : MonoBehaviour {
 							{
 								if(item.uiSystems[i].CheckIsTweening())
 								{
-									result = false;
-									return result;
+									return false;
 								}
 								else
 									result = true;

@@ -11,8 +11,7 @@ namespace Achievement.DailyAchievements
         private static List<DailyAchievement> dailyAchievementList;
 
         public bool InitDailyAchievement() {
-            DailyAchievementContainer dailyAchievementContainer = new DailyAchievementContainer();
-            dailyAchievementContainer = XMLController.LoadByResources<DailyAchievementContainer>("XML/DailyAchievements");
+            DailyAchievementContainer dailyAchievementContainer = XMLController.LoadByResources<DailyAchievementContainer>("XML/DailyAchievements");
             if (dailyAchievementContainer != null) {
                 Debug.Log(dailyAchievementContainer.dailyAchivementList[0].name);
                 foreach (DailyAchievement dailyAchievement in dailyAchievementContainer.dailyAchivementList) {
@@ -161,7 +160,7 @@ namespace Achievement.DailyAchievements
             Debug.Log("Daily Achievement Manager: Updating Daily Achievement Progress");
             bool achievementComplete = false;
             bool allComplete = true;
-            Dictionary<string, string> tempList = new Dictionary<string, string>();
+            Dictionary<string, string> tempList;
             Dictionary<string, string> finalList = new Dictionary<string, string>();
             DailyAchievement tempAchievement = new DailyAchievement();
             tempList = GetDailyAchievement();
