@@ -136,7 +136,7 @@ public class SelectionController : MonoBehaviour, ISelection {
 			selectionView.OnActiveBigBox(false, bigBox);
 			bigBox = 0;
 		} else if (isTournament) {
-			SceneManager.GetInstance().LoadLevel(9);
+			SceneManager.GetInstance().LoadLevel((int)Scene.TOURNAMENT);
 		} else {
 			SceneManager.GetInstance().BackToMenu();
 		}

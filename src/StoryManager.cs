@@ -168,17 +168,17 @@ public class StoryManager : MonoBehaviour
 		if(storyState == StoryState.PREMATCH)
 		{
 			SetStoryState(StoryState.DEFAULT);
-			SceneManager.GetInstance().LoadLevel(3);
+			SceneManager.GetInstance().LoadLevel((int)Scene.SELECTCHARACTER);
 		}
 		if(storyState == StoryState.LOSE)
 		{
 			SetStoryState(StoryState.DEFAULT);
-			SceneManager.GetInstance().LoadLevel(9);
+			SceneManager.GetInstance().LoadLevel((int)Scene.TOURNAMENT);
 		}
 		if(storyState == StoryState.WIN)
 		{
 			SetStoryState(StoryState.DEFAULT);
-			SceneManager.GetInstance().LoadLevel(9);
+			SceneManager.GetInstance().LoadLevel((int)Scene.TOURNAMENT);
 		}
 
 		StopStoryModeMusic();
