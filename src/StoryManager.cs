@@ -18,7 +18,7 @@ public class StoryManager : MonoBehaviour
 	private string characterName = string.Empty;
 	private string dialog = string.Empty;
 	public StoryState storyState = StoryState.DEFAULT;
-	private CharacterData characterID;
+	private CharacterData characterData;
 	// Use this for initialization
 	void Awake() 
 	{
@@ -107,22 +107,22 @@ public class StoryManager : MonoBehaviour
 	{
 		GetCharacter();
 
-		SetCharacterName(characterID.FullName);
-		SetCharacterAvatar(characterID.dialogSprite);
+		SetCharacterName(characterData.FullName);
+		SetCharacterAvatar(characterData.dialogSprite);
 
 		switch (_storyState) 
 		{
 		case 	StoryState.PREMATCH:
 			SetStoryState(StoryState.PREMATCH);
-			SetPrematchDialog(characterID.dialogPreMatch);
+			SetPrematchDialog(characterData.dialogPreMatch);
 			break;
 		case StoryState.WIN:
 			SetStoryState(StoryState.WIN);
-			SetWinDialog(characterID.dialogWin);
+			SetWinDialog(characterData.dialogWin);
 			break;
 		case StoryState.LOSE:
 			SetStoryState(StoryState.LOSE);
-			SetLoseDialog(characterID.dialogLose);
+			SetLoseDialog(characterData.dialogLose);
 			break;
 		default:
 			storyState = StoryState.DEFAULT;
@@ -133,7 +133,7 @@ public class StoryManager : MonoBehaviour
 
 	public void GetCharacter()
 	{
-		characterID = DataManager.Instance.GetCharacterDataById(TournamentDataManager.GetInstance().GetUnlockedCharacter());
+		characterData = DataManager.Instance.GetCharacterDataById(TournamentDataManager.GetInstance().GetUnlockedCharacter());
 	}
 
 	/// <summary>

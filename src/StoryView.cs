@@ -17,7 +17,7 @@ public class StoryView : MonoBehaviour
 	public Button screenButton;
 	public Image characterImg;
 
-	private CharacterData characterID;
+	private CharacterData characterData;
 
 	public bool isTypeFinish;
 	public string characterImgPath = "Assets/Assets/Ui/Story/";
