@@ -316,7 +316,7 @@ public class LockerRoomManager : MonoBehaviour {
     {
         lockerRoomView.HideAllUI();
         yield return new WaitForSeconds(0.5f);
-        SceneManager.GetInstance().LoadLevel(9, false);
+        SceneManager.GetInstance().LoadLevel((int)Scene.TOURNAMENT, false);
     }
 
     IEnumerator EnteringShop()

@@ -448,7 +448,7 @@ public class ResultManager : MonoBehaviour {
 	private void ExhibitionChangeSceneCallback() {
 		CurrencySystemController.Instance.CurrencySystemManager().completeTransitionAction -= ExhibitionChangeSceneCallback;
 		StopAudio();
-		SceneManager.GetInstance().LoadLevel(5);
+		SceneManager.GetInstance().LoadLevel((int)Scene.SINGLEPLAYER);
 	}
 
 	private void MultiplayerDeactivate() {
@@ -460,7 +460,7 @@ public class ResultManager : MonoBehaviour {
 		CurrencySystemController.Instance.CurrencySystemManager().completeTransitionAction -= MultiplayerChangeSceneCallback;
 		StopAudio();
 		// load menu scene
-		SceneManager.GetInstance().LoadLevel(7);
+		SceneManager.GetInstance().LoadLevel((int)Scene.MULTIPLAYER);
 	}
 
 	// tournament special
@@ -521,16 +521,16 @@ public class ResultManager : MonoBehaviour {
 			if (TournamentDataManager.GetInstance().GetIsWin()) {
 				TournamentDataManager.GetInstance().SetStoryState(StoryState.LOSE);
 				StopAudio();
-				SceneManager.GetInstance().LoadLevel(12);
+				SceneManager.GetInstance().LoadLevel((int)Scene.STORY);
 			} else {
 				TournamentDataManager.GetInstance().SetStoryState(StoryState.WIN);
 				StopAudio();
-				SceneManager.GetInstance().LoadLevel(12);
+				SceneManager.GetInstance().LoadLevel((int)Scene.STORY);
 			}
 		} else {
 			// load tournament control scene
 			StopAudio();
-			SceneManager.GetInstance().LoadLevel(9);
+			SceneManager.GetInstance().LoadLevel((int)Scene.TOURNAMENT);
 		}
 	}
 
