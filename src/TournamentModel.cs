@@ -124,7 +124,7 @@ public class TournamentModel : MonoBehaviour {
 	private void ShowDate(Text _date, Text _date1, Text _date2, Text _date3, Text _date4) {
 		currentWeeklyDate = tournamentManager.GetWeeklyDate();
 		
-		OnDaySelected(21);
+		OnDaySelected((int)TournamentButton.FIRST_DAY);
 		
 		_date.text 	= "Calendar\n"+currentWeeklyDate[0].ToString("dd/MM/yy");
 		_date1.text = currentWeeklyDate[0].ToString("ddd") + "\nToday";
@@ -401,7 +401,7 @@ public class TournamentModel : MonoBehaviour {
 	}
 
 	void NextBtnStateSelecting () {
-		ButtonPressed(4);
+		ButtonPressed((int)TournamentButton.TO_RANKING);
 	}
 
 	void BackBtnStateSelecting () {
@@ -414,7 +414,7 @@ public class TournamentModel : MonoBehaviour {
 	}
 
 	void NextBtnStateStarting () {
-		ButtonPressed(3);
+		ButtonPressed((int)TournamentButton.TO_JS_SHOP);
 	}
 	
 	void BackBtnStateStarting () {
@@ -432,7 +432,7 @@ public class TournamentModel : MonoBehaviour {
 	}
 
 	void BackBtnStateCompetitor () {
-		ButtonPressed(1);
+		ButtonPressed((int)TournamentButton.TO_START);
 		uiController.ActivateUI(false, new string[] {"Tournament Competitor"});
 		uiAudio.OnUITransition();
 	}
@@ -471,13 +471,13 @@ public class TournamentModel : MonoBehaviour {
 	
 	void BackBtnStateShop () {
 		uiAudio.OnButtonClicked();
-		ButtonPressed(1);
+		ButtonPressed((int)TournamentButton.TO_START);
 		jsShopManager.DeactivateJSPlusPanel();
 	}
 
 	void BackBtnStateRanking () {
 		uiAudio.OnButtonClicked();
-		ButtonPressed(0);
+		ButtonPressed((int)TournamentButton.TO_SELECT);
 		uiController.ActivateUI(false, new string[] {"Ranking"});
 		uiAudio.OnUITransition();
 	}
@@ -490,9 +490,9 @@ public class TournamentModel : MonoBehaviour {
 	
 	void OnDaySelected(int _selected) {
 		Color32 whiteOpacity = new Color32(30, 30, 30, 255);
-		tournamentView.date.text = "Calendar\n"+currentWeeklyDate[_selected-21].ToString("dd/MM/yy");
-		if (currentWeeklyDate[_selected-21] == selectedDate) return;
-		selectedDate = currentWeeklyDate[_selected-21];
+		tournamentView.date.text = "Calendar\n"+currentWeeklyDate[_selected-(int)TournamentButton.FIRST_DAY].ToString("dd/MM/yy");
+		if (currentWeeklyDate[_selected-(int)TournamentButton.FIRST_DAY] == selectedDate) return;
+		selectedDate = currentWeeklyDate[_selected-(int)TournamentButton.FIRST_DAY];
 
 		ResetAllDayButtons();
 		CheckTournamentPlaying();
@@ -585,7 +585,7 @@ public class TournamentModel : MonoBehaviour {
 	}
 
 	public void TournamentSelectedCallback() {
-		ButtonPressed(1);
+		ButtonPressed((int)TournamentButton.TO_START);
 		uiController.ActivateUI(false, new string[] {"Tournament List"});
 		uiAudio.OnUITransition();
 		TournamentDataManager.GetInstance().SaveTournamentData();
