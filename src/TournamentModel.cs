@@ -489,7 +489,6 @@ public class TournamentModel : MonoBehaviour {
 	}
 	
 	void OnDaySelected(int _selected) {
-		Color32 whiteOpacity = new Color32(30, 30, 30, 255);
 		tournamentView.date.text = "Calendar\n"+currentWeeklyDate[_selected-(int)TournamentButton.FIRST_DAY].ToString("dd/MM/yy");
 		if (currentWeeklyDate[_selected-(int)TournamentButton.FIRST_DAY] == selectedDate) return;
 		selectedDate = currentWeeklyDate[_selected-(int)TournamentButton.FIRST_DAY];
