@@ -461,14 +461,14 @@ public class LockerRoomManager : MonoBehaviour {
     // INTERACTION
     // ==========================================================
 
-    public void OnBackButtonClick(int p)
+    public void OnBackButtonClick(int _button)
     {
         if(lockerRoomView.CheckIsTransiting())
         {
             Debug.Log("Transiting");
             return;
         }
-        switch(p)
+        switch(_button)
         {
             case 1:
                 StartCoroutine("EnteringCustomization");

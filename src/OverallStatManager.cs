@@ -103,7 +103,7 @@ public class OverallStatManager : MonoBehaviour {
                                             PlayerDataManager.Instance.gameplayData.NetShot.ToString(),
                                             PlayerDataManager.Instance.gameplayData.RallyCount.ToString());
         // Ranking
-        string tmpst = GetPlacementString(TournamentDataManager.GetInstance().GetCurrentRank());
+        string rankSuffix = GetPlacementString(TournamentDataManager.GetInstance().GetCurrentRank());
 
         // Tournament
         TournamentDataManager.GetInstance().LoadTournamentCount();
@@ -116,7 +116,7 @@ public class OverallStatManager : MonoBehaviour {
                                             LanguageManager.Instance.GetText("Played") + "\n" + TournamentDataManager.GetInstance().GetTotalPlayMaster().ToString(),
                                             LanguageManager.Instance.GetText("Win") + "\n" + TournamentDataManager.GetInstance().GetTotalWinMaster().ToString(),
                                             LanguageManager.Instance.GetText("Lose") + "\n" + TournamentDataManager.GetInstance().GetTotalLoseMaster().ToString(),
-                                            TournamentDataManager.GetInstance().GetCurrentRank().ToString() + tmpst);
+                                            TournamentDataManager.GetInstance().GetCurrentRank().ToString() + rankSuffix);
         CheckForTrophy();
 
         float winPercent = 0;
