@@ -69,12 +69,12 @@ public class GiftMeController : MonoBehaviour
 		});
 	}
 
-	public void ChangeView( int _scene )
+	public void ChangeView( int _redeemType )
 	{
 		if(uiController.CheckTotalTweening() > 0)
 			return;
 
-		switch(_scene)
+		switch(_redeemType)
 		{
 			// Text Redeem Code
 			case 1 : 

@@ -50,7 +50,7 @@ public class GiftMeManager
 	public List<GiftMeItem> GetItems(string _code)
 	{
 		List<PromoCodeItem> tempList = new List<PromoCodeItem>();
-		List<GiftMeItem> tempPath = new List<GiftMeItem>();
+		List<GiftMeItem> giftMeItems = new List<GiftMeItem>();
 		tempList = PromoCodeManager.Instance.GetPromoCodeItemsList(_code);
 		if(tempList.Count > 0)
 		{
@@ -128,10 +128,10 @@ public class GiftMeManager
 						}break;
 					}
 				}
-				tempPath.Add(gi);
+				giftMeItems.Add(gi);
 			}
 		}
-		return tempPath;
+		return giftMeItems;
 	}
 
 	public void SaveItems(List<GiftMeItem> _listOfItem)

@@ -15,9 +15,9 @@ public class InAppPurchaseManager : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject a = new GameObject("~InAppPurchaseManager");
-                a.AddComponent<InAppPurchaseManager>();
-                instance = a.GetComponent<InAppPurchaseManager>();
+                GameObject container = new GameObject("~InAppPurchaseManager");
+                container.AddComponent<InAppPurchaseManager>();
+                instance = container.GetComponent<InAppPurchaseManager>();
             }
             return instance;
         }
@@ -205,10 +205,10 @@ public class InAppPurchaseManager : MonoBehaviour
         return productTemp;
     }
 
-    private void ActivateTransition(UISystem s)
+    private void ActivateTransition(UISystem _uiSystem)
     {
         uiController = GameObject.Find("IAP_UIController").GetComponent<UIController>();
-        tempUI = new TempUISystem("IAPBox", s, TransitionType.POP, LeanTweenType.easeOutQuad);
+        tempUI = new TempUISystem("IAPBox", _uiSystem, TransitionType.POP, LeanTweenType.easeOutQuad);
         tempUI.SetPop(PopDirection.CENTER);
         tempUI.SetSpeed(8);
         uiController.AddUISystem(tempUI);
