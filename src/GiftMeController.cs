@@ -77,7 +77,7 @@ public class GiftMeController : MonoBehaviour
 		switch(_redeemType)
 		{
 			// Text Redeem Code
-			case 1 : 
+			case (int)RedeemType.Text : 
 			{
 				redeemType = RedeemType.Text;
                 
@@ -94,7 +94,7 @@ public class GiftMeController : MonoBehaviour
 
 			} break;
 			// QR Code Redeem Code
-			case 2 : 
+			case (int)RedeemType.QRCode : 
 			{
 				redeemType = RedeemType.QRCode;
 
