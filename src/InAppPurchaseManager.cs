@@ -123,7 +123,7 @@ public class InAppPurchaseManager : MonoBehaviour
     private void InitCanvas(GameObject _prefab)
     {
         uiAudio.OnMessageBoxSpawn();
-        tempIAPCanvas = Instantiate(_prefab) as GameObject;
+        tempIAPCanvas = Instantiate(_prefab);
         tempIAPCanvas.GetComponent<Canvas>().worldCamera = GameObject.FindGameObjectWithTag("UICamera").camera;
         ActivateTransition(tempIAPCanvas.GetComponentInChildren<UISystem>());
     }
