@@ -49,9 +49,8 @@ public class GiftMeManager
 
 	public List<GiftMeItem> GetItems(string _code)
 	{
-		List<PromoCodeItem> tempList = new List<PromoCodeItem>();
+		List<PromoCodeItem> tempList = PromoCodeManager.Instance.GetPromoCodeItemsList(_code);
 		List<GiftMeItem> giftMeItems = new List<GiftMeItem>();
-		tempList = PromoCodeManager.Instance.GetPromoCodeItemsList(_code);
 		if(tempList.Count > 0)
 		{
 			for(int i = 0 ; i < tempList.Count ; i ++)
