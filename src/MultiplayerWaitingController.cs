@@ -40,7 +40,7 @@ public class MultiplayerWaitingController : MonoBehaviour
         view.waitingRoomTitle.text = multiplayer.RoomName;
         view.ActiveStadiumButton(isHost);
         view.ActiveNextButton(false);
-        view.WipeP2Data(PlayerType.PLAYER2);
+        view.WipePlayerData(PlayerType.PLAYER2);
 
         if (isHost)
         {
@@ -55,7 +55,7 @@ public class MultiplayerWaitingController : MonoBehaviour
         else
         {
             view.SetButtonStart("Ready");
-            view.WipeP2Data(PlayerType.PLAYER);
+            view.WipePlayerData(PlayerType.PLAYER);
             multiplayer.SendEvent(MultiplayerEventType.PLAYERMODEL, DataManager.Instance.GetPlayerStringData());
         }
     }
@@ -134,7 +134,7 @@ public class MultiplayerWaitingController : MonoBehaviour
         {
             case MultiplayerMessage.OnMultiplayerPlayerDisconnected:
                 isGuestReady = false;
-                view.WipeP2Data(PlayerType.PLAYER2);
+                view.WipePlayerData(PlayerType.PLAYER2);
                 view.ActiveReadyTap(PlayerType.PLAYER2, false);
                 view.ActiveNextButton(false);
                 view.ActiveWaitingText(true);

@@ -214,7 +214,7 @@ public class MultiplayerWaitingView : MonoBehaviour {
 	}
 
 	//initialize player waiting data
-	public void WipeP2Data(PlayerType _p) {
+	public void WipePlayerData(PlayerType _p) {
 		if (_p == PlayerType.PLAYER) {
 			p1Name.text = "Default";
 			p1WinLose.text = "W 0 L 0";
