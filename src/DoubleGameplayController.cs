@@ -250,9 +250,9 @@ public class DoubleGameplayController : GameplayController
     
     /// <summary>
     /// Picks the service court from score parity, and the ServeSide value is inverted for the
-    /// partner. Example: score 4 with starter PLAYER gives (ServeSide)0 and ServiceRight bounds,
-    /// while COPLAYER gives (ServeSide)1 with the same bounds. Score 3 with starter AI gives
-    /// (ServeSide)1 and ServiceLeft.
+    /// partner. Example: score 4 with starter PLAYER gives ServeSide.LEFT and ServiceRight bounds,
+    /// while COPLAYER gives ServeSide.RIGHT with the same bounds. Score 3 with starter AI gives
+    /// ServeSide.RIGHT and ServiceLeft.
     /// </summary>
     public override void ResetServicePosition( int _score )
     {
