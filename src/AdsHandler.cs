@@ -1,9 +1,7 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class AdsHandler : MonoBehaviour {
 
-	static Dictionary<string, int> zm;
 	float showPercentage = 1;
 
 	void Start () {
