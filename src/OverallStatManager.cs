@@ -155,7 +155,7 @@ public class OverallStatManager : MonoBehaviour {
         }
     }
 
-    string GetPlacementString(int _givenPlacement)
+    public static string GetPlacementString(int _givenPlacement)
     {
         string placement_th = string.Empty;
         switch (_givenPlacement)

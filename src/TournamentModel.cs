@@ -128,9 +128,9 @@ public class TournamentModel : MonoBehaviour {
 		
 		_date.text 	= "Calendar\n"+currentWeeklyDate[0].ToString("dd/MM/yy");
 		_date1.text = currentWeeklyDate[0].ToString("ddd") + "\nToday";
-		_date2.text = currentWeeklyDate[1].ToString("ddd") + "\n"+currentWeeklyDate[1].Day+GetDaySuffix(currentWeeklyDate[1].Day);
-		_date3.text = currentWeeklyDate[2].ToString("ddd") + "\n"+currentWeeklyDate[2].Day+GetDaySuffix(currentWeeklyDate[2].Day);
-		_date4.text = currentWeeklyDate[3].ToString("ddd") + "\n"+currentWeeklyDate[3].Day+GetDaySuffix(currentWeeklyDate[3].Day);
+		_date2.text = currentWeeklyDate[1].ToString("ddd") + "\n"+currentWeeklyDate[1].Day+OverallStatManager.GetPlacementString(currentWeeklyDate[1].Day);
+		_date3.text = currentWeeklyDate[2].ToString("ddd") + "\n"+currentWeeklyDate[2].Day+OverallStatManager.GetPlacementString(currentWeeklyDate[2].Day);
+		_date4.text = currentWeeklyDate[3].ToString("ddd") + "\n"+currentWeeklyDate[3].Day+OverallStatManager.GetPlacementString(currentWeeklyDate[3].Day);
 		
 		tournamentView.firstDayTrophy.SetActive(false);
 		tournamentView.secondDayTrophy.SetActive(false);
@@ -171,13 +171,6 @@ public class TournamentModel : MonoBehaviour {
 		}
 	}
 
-
-	private string GetDaySuffix(int _day) {
-		if (_day == 1 || _day == 21 || _day == 31) return "st";
-		if (_day == 2 || _day == 22) return "nd";
-		if (_day == 3 || _day == 23) return "rd";
-		return "th";
-	}
 
 	private void ChangeTopLogo() {
 		playerAvatarController.GetCapturedSprite(tournamentView.imgAvatar.transform.parent.gameObject, 100f);
