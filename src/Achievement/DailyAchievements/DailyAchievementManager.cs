@@ -160,10 +160,9 @@ namespace Achievement.DailyAchievements
             Debug.Log("Daily Achievement Manager: Updating Daily Achievement Progress");
             bool achievementComplete = false;
             bool allComplete = true;
-            Dictionary<string, string> tempList;
             Dictionary<string, string> finalList = new Dictionary<string, string>();
             DailyAchievement tempAchievement = new DailyAchievement();
-            tempList = GetDailyAchievement();
+            Dictionary<string, string> tempList = GetDailyAchievement();
             //======================Achievement Count Update========================
             int result = 0;
             foreach (KeyValuePair<string, string> entry in tempList) {
